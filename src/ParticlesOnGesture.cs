@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class ParticlesOnGesture : MonoBehaviour {
+
+    public ParticleSystem particleSystemComponent;
+
+    private ShootGestureListener shootGestureListener;
+
+    void Start()
+    {
+        shootGestureListener = GameObject.FindGameObjectWithTag("Shoot gesture listener").GetComponent<ShootGestureListener>();
+
+        shootGestureListener.OnShotGesture += OnShotGesture;
+    }
+
+    private void OnShotGesture(ShootInfo obj)
+    {
+        particleSystemComponent.Play();
+    }
+}
