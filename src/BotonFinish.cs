@@ -35,7 +35,7 @@ public class BotonFinish : MonoBehaviour
         PlayerPrefs.SetInt("mision", 0);
         Singleton<GameManager>.Instance.GamePersistentData.TotalGoals = 0;
         Singleton<GameManager>.Instance.DeleteData();
-        UnityEngine.SceneManagement.SceneManager.LoadScene("Tutorial");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Tuto");
     }
     public void FinalMission()
     {

@@ -15,6 +15,7 @@ public class OrientableGroupController : MonoBehaviour
     {
         this.SwitchGroups(Screen.orientation);
         this.OnOrientationChange += this.SwitchGroups;
+        this.StartCoroutine(this.CheckForChanges());
     }
 
     private System.Collections.IEnumerator CheckForChanges()

@@ -50,7 +50,7 @@ public class Tuto : MonoBehaviour {
 	{
 		boostermenu = GameObject.FindGameObjectWithTag("otrotag").GetComponent<BoosterPanel>();
 
-		BoosterTuto.OnBoosterTaken += OnBoosterTaken;
+		Booster.OnBoosterTaken += OnBoosterTaken;
 		boostermenu.OnBoosterClick += OnBoosterClick;
 		fingerbooster.OnPasedTutorialPressed += PassBosterTutorial;
 

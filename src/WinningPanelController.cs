@@ -1,6 +1,8 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using Extensions.System.Numeric;
+using Extensions.System.SequentialArray;
 
 public class WinningPanelController : MonoBehaviour
 {

@@ -1,0 +1,5 @@
+// Builds the scene (filled by its issue).
+public static class MainMenuScene {
+    public static void Build() {
+    }
+}

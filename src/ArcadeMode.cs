@@ -1,0 +1,5 @@
+public enum ArcadeMode {
+    Normal,
+    TimeTrial,
+    OneFail
+}

@@ -1,0 +1,5 @@
+public enum FacebookRankingsTableField {
+    Position,
+    UserName,
+    TotalPoints
+}

@@ -1,0 +1,12 @@
+public enum GameplayEvents {
+    None,
+    Fail,
+    GoalNormal,
+    GoalBordered,
+    HitCrossbar,
+    HitTarget,
+    Pocket,
+    DroneHit,
+    PointsByGoal,
+    PointsByTarget
+}

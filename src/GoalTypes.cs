@@ -1,0 +1,6 @@
+public enum GoalTypes {
+    Normal,
+    Sideways,
+    Upper,
+    Squad
+}

@@ -1,0 +1,5 @@
+public enum MainMenuMode {
+    ShowMainTab,
+    ShowStageSelector,
+    ShowPhaseSelector
+}

@@ -1,0 +1,5 @@
+public enum MissionConstraintType {
+    None,
+    Attempts,
+    Time
+}

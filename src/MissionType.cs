@@ -1,0 +1,11 @@
+public enum MissionType {
+    GoalsNormal,
+    GoalsBordered,
+    HitsCrossbar,
+    HitsTarget,
+    Pockets,
+    Destroy,
+    Points,
+    PointsGoal,
+    PointsTarget
+}

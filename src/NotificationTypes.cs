@@ -1,0 +1,5 @@
+public enum NotificationTypes {
+    Booster,
+    Mission,
+    Archivement
+}

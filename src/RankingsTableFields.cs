@@ -1,0 +1,7 @@
+public enum RankingsTableFields {
+    Position,
+    UserName,
+    ExperiencePoints,
+    Goals,
+    Matches
+}
