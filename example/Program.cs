@@ -93,10 +93,21 @@ public static class Program {
 
     public static void PrintScreen() {
         Console.WriteLine("[scene " + SceneManager.GetActiveScene().name + "]");
-        foreach (Text text in Object.FindObjectsOfType<Text>().Where(t => t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text))) {
+        foreach (Text text in Object.FindObjectsOfType<Text>().Where(t => t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text) && Visible(t.transform))) {
             Console.WriteLine("  " + text.name + ": " + text.text.Replace("\n", " / "));
         }
         var buttons = Object.FindObjectsOfType<Button>().Where(b => b.IsPressable()).Select(b => b.name).Distinct();
         Console.WriteLine("  buttons: " + string.Join(", ", buttons));
+    }
+
+    /// <summary>False under a CanvasGroup faded out to nothing.</summary>
+    private static bool Visible(Transform transform) {
+        for (; transform != null; transform = transform.parent) {
+            CanvasGroup group = transform.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha <= 0f) {
+                return false;
+            }
+        }
+        return true;
     }
 }

@@ -396,10 +396,15 @@ namespace UnityEngine.UI
             return IsActive() && IsInteractable() && !ParentGroups().Any(g => !g.blocksRaycasts);
         }
 
-        /// <summary>Host side: a click on the button; onClick runs only when it is pressable.</summary>
+        /// <summary>
+        /// Host side: a click on the button; onClick runs only when it is pressable. As the event
+        /// system does, an exception from a listener is logged and ends this click only.
+        /// </summary>
         public void Press()
         {
-            if (IsPressable()) m_OnClick.Invoke();
+            if (!IsPressable()) return;
+            try { m_OnClick.Invoke(); }
+            catch (Exception e) { Debug.LogException(e); }
         }
     }
 }

@@ -1,0 +1,200 @@
+// The main-menu jobs (PLAN.md "Jobs" 1, 2, 8, 9, 10, 11, 15, 16), played through the "Main menu"
+// scene as the example builds it, with clicks and waits on the stand-in's frame loop.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class MainMenuJobsTests : IDisposable
+{
+    readonly string dir = Path.Combine(Path.GetTempPath(), "main-menu-jobs-" + Guid.NewGuid().ToString("N"));
+    readonly List<string> log = new List<string>();
+
+    public MainMenuJobsTests()
+    {
+        UnityEngine.Random.InitState(5);
+        EngineHost.Log = log.Add;
+        StartGame();
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        EngineHost.Log = Console.WriteLine;
+        EngineHost.PersistentDataPath = null;
+        if (Directory.Exists(dir)) Directory.Delete(dir, true);
+    }
+
+    static GameManager Gm => Singleton<GameManager>.Instance;
+
+    // A start of the game (again) on this test's saved data, up to the first typed command.
+    void StartGame()
+    {
+        EngineHost.Reset();
+        EngineHost.PersistentDataPath = dir;
+        Host.Setup();
+        EngineHost.LoadFirstScene("Main menu");
+        EngineHost.Run(0.5f);
+    }
+
+    static T Find<T>(string name) where T : Component
+    {
+        return Object.FindObjectsOfType<T>().First(c => c.name == name);
+    }
+
+    static string TextOf(string name)
+    {
+        return Find<Text>(name).text;
+    }
+
+    static void Open(string menuButton)
+    {
+        Assert.True(Program.Click(menuButton));
+        EngineHost.Run(2f);
+    }
+
+    static void UnlockSchool()
+    {
+        Open("Play button");
+        Program.Click("Next stage button");
+        Program.Click("Select stage button");
+        Assert.Equal("500", TextOf("Unlock money"));
+        Assert.True(Program.Click("Unlock button"));
+    }
+
+    [Fact]
+    public void Job1_MenuOpensLocalizedAndSwitchesMenus()
+    {
+        Assert.Equal("Free Kick Challenge", TextOf("Portrait title"));
+        Assert.Equal("Play", TextOf("Play label"));
+
+        Open("Rankings button");
+        Assert.Equal(2, Find<MultiscreenMenuSystem>("Menu system").CurrentMenu);
+        Assert.True(Find<Animator>("Logo").GetBool("Copa"));
+        Open("Rankings back button");
+        Open("Arcade button");
+        Assert.False(Find<Animator>("Logo").GetBool("Copa"));
+        Assert.True(Find<Animator>("Flag").GetBool("Hidden"));
+        Assert.True(Find<Animator>("Background").GetBool("Dark"));
+    }
+
+    [Fact]
+    public void Job2_PhaseInfoThenGoLoadsGameSceneForThatPhase()
+    {
+        Open("Play button");
+        Assert.True(Program.Click("Select stage button"));
+        EngineHost.Run(1f);
+        Assert.False(Program.Click("Phase 2"));
+        Assert.True(Program.Click("Phase 1"));
+        EngineHost.Run(1f);
+        Assert.Equal("Park", TextOf("Info stage name"));
+        Assert.Equal(Gm.GetStage("Stage.Park").GetPhase(1).MissionController.GetDescription(false), TextOf("Info mission"));
+
+        Assert.True(Program.Click("Go button"));
+        Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
+        Assert.Equal(GameMode.Story, Gm.GameMode);
+        Assert.Equal("Stage.Park", Gm.CurrentStage.Key);
+        Assert.Equal(1, Gm.CurrentPhase.Index);
+    }
+
+    [Fact]
+    public void Job8_ArcadeStartsWithChosenBallStageAndMode()
+    {
+        Gm.GamePersistentData.Stars = 10;
+        Open("Arcade button");
+        Assert.True(Program.Click("Next arcade stage button"));
+        Assert.True(Program.Click("Ball.Classic"));
+        Assert.True(Program.Click("One fail button"));
+
+        Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
+        Assert.Equal(GameMode.Arcade, Gm.GameMode);
+        Assert.Equal(ArcadeMode.OneFail, Gm.ArcadeMode);
+        Assert.Equal("Stage.School", Gm.CurrentStage.Key);
+        Assert.Equal("Ball.Classic", Gm.CurrentBallKey);
+        Assert.Equal(3, Gm.MissionManager.Count());
+    }
+
+    [Fact]
+    public void Job9_LockedStageIsUnlockedWithMoney()
+    {
+        Gm.GamePersistentData.Money = 600;
+        UnlockSchool();
+
+        Assert.False(Gm.GetStage("Stage.School").Locked);
+        Assert.Equal(100, Gm.GamePersistentData.Money);
+        Assert.DoesNotContain(Object.FindObjectsOfType<Text>(), t => t.name == "School lock");
+    }
+
+    [Fact]
+    public void Job10_LoginShowsFriendsInRankingsAndLikePays()
+    {
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, "social-scores.json"), "{ \"2001\": { \"name\": \"Ana Diaz\", \"score\": 15728652 } }");
+        Assert.True(Program.Click("Login button"));
+        Assert.True(Singleton<FacebookManager>.Instance.LoggedIn);
+
+        Assert.True(Program.Click("Like button"));
+        Assert.Equal(200, Gm.GamePersistentData.Money);
+        Assert.False(Program.Click("Like button"));
+
+        Open("Rankings button");
+        Transform rows = Find<Transform>("Rankings rows");
+        RankingsTableEntry ana = rows.GetComponentsInChildren<RankingsTableEntry>().Single(e => e.userNameText.text == "ANA");
+        Assert.Equal("1", ana.positionText.text);
+        Assert.Equal("30", ana.goalsText.text);
+        Assert.Equal("12", ana.matchesText.text);
+    }
+
+    [Fact]
+    public void Job11_BuyMoneyIsAnsweredUnpaid()
+    {
+        UnityPurchasing.TestPaymentsSucceed = false;
+        Assert.True(Program.Click("Buy money button"));
+        Assert.Equal("20000", TextOf("Buy money 0 bills"));
+        Assert.True(Program.Click("Buy money 0"));
+
+        Assert.Equal(0, Gm.GamePersistentData.Money);
+        Assert.Contains(log, line => line.Contains("declined"));
+    }
+
+    [Fact]
+    public void Job15_TextsFollowTheForcedLanguage()
+    {
+        Environment.SetEnvironmentVariable("GAME_LANGUAGE", "es");
+        try
+        {
+            StartGame();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_LANGUAGE", null);
+        }
+        Assert.Equal("Reto de Tiro Libre", TextOf("Portrait title"));
+        Assert.Equal("Jugar", TextOf("Play label"));
+        Open("Play button");
+        Assert.Equal("Parque", TextOf("Stage name"));
+    }
+
+    [Fact]
+    public void Job16_ProgressSurvivesRestartAndKeyDDeletesIt()
+    {
+        Gm.GamePersistentData.Money = 700;
+        UnlockSchool();
+
+        StartGame();
+        Assert.Equal(200, Gm.GamePersistentData.Money);
+        Assert.False(Gm.GetStage("Stage.School").Locked);
+
+        EngineHost.PressKey(KeyCode.D);
+        EngineHost.Run(0.1f);
+        StartGame();
+        Assert.Equal(0, Gm.GamePersistentData.Money);
+        Assert.True(Gm.GetStage("Stage.School").Locked);
+    }
+}
