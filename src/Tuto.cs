@@ -62,6 +62,11 @@ public class Tuto : MonoBehaviour {
 		Singleton<AudioManager>.Instance.StopMusic();
 	}
 
+	private void OnDestroy()
+	{
+		Booster.OnBoosterTaken -= OnBoosterTaken;
+	}
+
     void Start () {
         mision = PlayerPrefs.GetInt("mision", 3);
         if (mision == 3)

@@ -1,0 +1,141 @@
+// Jobs 12 (the "Tuto" scene: missions and booster lessons by the "mision" pref) and 14 (the "Calle"
+// street match run by sceneManager), played through the example's scenes as a player would.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class TutoCalleJobsTests : IDisposable
+{
+    // A saved street-match list (as GameManager keeps it): two goal missions and a corner one.
+    const string MissionsJson = "{\"missionList\":[" +
+        "{\"missionType\":0,\"targetValue\":2,\"consecutive\":false,\"moneyYield\":10,\"skipCost\":25}," +
+        "{\"missionType\":0,\"targetValue\":2,\"consecutive\":true,\"moneyYield\":20,\"skipCost\":25}," +
+        "{\"missionType\":1,\"targetValue\":2,\"consecutive\":false,\"moneyYield\":20,\"skipCost\":25}]," +
+        "\"constraintType\":{0},\"constraintValue\":0,\"requirements\":{}}";
+
+    readonly string dir = Path.Combine(Path.GetTempPath(), "tuto-calle-" + Guid.NewGuid().ToString("N"));
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        EngineHost.PersistentDataPath = null;
+        if (Directory.Exists(dir)) Directory.Delete(dir, true);
+    }
+
+    void Start(string scene, int mision, Action prefs = null)
+    {
+        EngineHost.Reset();
+        EngineHost.PersistentDataPath = dir;
+        UnityEngine.Random.InitState(7);
+        PlayerPrefs.SetInt("mision", mision);
+        prefs?.Invoke();
+        Host.Setup();
+        EngineHost.LoadFirstScene(scene);
+        EngineHost.Run(0.5f);
+    }
+
+    static GamePersistentData Saved => GameManager.Instance.GamePersistentData;
+
+    static Text Label(string name) => UnityEngine.Object.FindObjectsOfType<Text>().FirstOrDefault(t => t.name == name);
+
+    static void Kick(float x, float y) => Program.Swipe(new Vector2(540f, 240f), new Vector2(x, y));
+
+    // Where the player sees the object, a little higher for the drop over 20 m.
+    static Vector2 Aim(GameObject target)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position);
+        return new Vector2(screen.x, screen.y + 50f);
+    }
+
+    [Fact]
+    public void TutorialMissionsPassOnAGoalAndEndWithACornerGoal()
+    {
+        Start("Tuto", 0);
+        Assert.Equal("1) MARCA 1 GOL", Label("Mission1").text);
+        Assert.True(Program.Click("StartButton"));
+        Kick(540f, 960f);
+        EngineHost.Run(2.5f);
+        Assert.Equal(1, Saved.TotalGoals);
+        Assert.Equal(1, PlayerPrefs.GetInt("mision"));
+        Assert.Equal("Tuto", SceneManager.GetActiveScene().name);
+        Assert.Equal("1) COMPLETADA", Label("Mission1").text);
+
+        Start("Tuto", 2);
+        Assert.True(Program.Click("StartButton"));
+        Kick(868f, 1100f);
+        EngineHost.Run(0.6f);
+        Assert.Equal("Top corner!", Label("GoalText").text);
+        EngineHost.Run(1.5f);
+        Assert.Equal(3, PlayerPrefs.GetInt("mision"));
+        Assert.True(UnityEngine.Object.FindObjectOfType<WinningPanelController>() != null);
+        Assert.Equal(50, Saved.Money);
+        Assert.Equal(100, Saved.ExperiencePoints);
+    }
+
+    [Fact]
+    public void BoosterLessonTakesTheBoosterThenADoubleSwipeAroundTheWallPassesToTheNextLesson()
+    {
+        Start("Tuto", 3);
+        Assert.Equal("Hit a booster with the ball to pick it up", Label("BoosterTutorialText").text);
+        GameObject taken = GameObject.FindGameObjectWithTag("Booster");
+        EngineHost.Run(1.4f);
+        Vector3 finger = UnityEngine.Object.FindObjectOfType<FingerHelperTUTO>().GetComponent<RectTransform>().position;
+        Vector3 seen = Camera.main.WorldToScreenPoint(taken.transform.position);
+        Assert.InRange(new Vector2(finger.x - seen.x, finger.y - seen.y).magnitude, 0f, 20f);
+        Vector2 booster = Aim(taken);
+        Kick(booster.x, booster.y);
+        EngineHost.Run(3.5f);
+        Assert.Null(GameObject.FindGameObjectWithTag("Booster"));
+        Assert.Equal("Tap a booster to use it", Label("BoosterTutorialText").text);
+        Vector3 wall = GameObject.FindGameObjectWithTag("barrera").transform.position;
+        Assert.InRange(wall.z, 9f, 13f);
+
+        Assert.True(Program.Click("DoubleSwipeButton"));
+        Kick(144f, 960f);
+        EngineHost.Run(0.1f);
+        Kick(800f, 960f);
+        EngineHost.Run(2f);
+        Assert.Equal(4, PlayerPrefs.GetInt("mision"));
+        Assert.NotNull(GameObject.FindGameObjectWithTag("Booster"));
+        Assert.Equal(BoosterTypes.SuperForce, GameObject.FindGameObjectWithTag("Booster").GetComponent<Booster>().boosterType);
+    }
+
+    [Fact]
+    public void StreetMatchListsItsMissionsSkipsOneForMoneyAndShowsThePauseStats()
+    {
+        Start("Calle", 3, () => {
+            PlayerPrefs.SetString("GamePersistentData", "{\"money\":200,\"totalGoals\":7,\"totalKicks\":9}");
+            PlayerPrefs.SetString("MissionManager", MissionsJson.Replace("{0}", "1"));
+        });
+        Assert.Equal("SCORE 2 GOALS IN A ROW", Label("PauseMission2").text);
+        Assert.Equal("25", Label("SkipCost2").text);
+        Assert.True(Program.Click("SkipButton2"));
+        Assert.Equal(175, Saved.Money);
+        Assert.True(GameManager.Instance.MissionManager[1].Completed);
+        Assert.NotNull(Label("Completed2"));
+
+        Assert.True(Program.Click("StartButton"));
+        Assert.True(Program.Click("PauseButton"));
+        Assert.Equal("9", Label("KicksValue").text);
+        Assert.Equal("7", Label("GoalsValue").text);
+        Assert.Equal("77%", Label("AccuracyValue").text);
+    }
+
+    [Fact]
+    public void StreetMatchLostOnTimeRetriesByTheMisionPref()
+    {
+        Start("Calle", 0, () => PlayerPrefs.SetString("MissionManager", MissionsJson.Replace("{0}", "2")));
+        Assert.True(Program.Click("StartButton"));
+        EngineHost.Run(0.5f);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<LosingPanelController>());
+        Assert.Equal(1, Saved.TotalMatches);
+        EngineHost.Run(5.5f);
+        Assert.True(Program.Click("RetryButton"));
+        EngineHost.Run(0.2f);
+        Assert.Equal("Tuto", SceneManager.GetActiveScene().name);
+    }
+}
