@@ -2,8 +2,8 @@
 // sharing and app events that FacebookManager makes. Login succeeds as the local player named by
 // the env var GAME_PLAYER_NAME (default "Player"), whose id is derived from that name. Scores
 // posted to /me/scores are kept in "social-scores.json" under Application.persistentDataPath
-// (user id -> name and score) and come back from /app/scores in the Graph shape. Answers are
-// handed to the callback at once.
+// (user id -> name and score) and come back from /app/scores in the Graph shape. Answers reach
+// their callbacks on the next frame, as from the SDK's own message loop.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -159,21 +159,49 @@ namespace Facebook.Unity
             Debug.Log(text);
         }
 
-        // The SDK hands its answers over from its own message loop, so a failing handler is
-        // logged and does not reach the code that made the call.
+        // The SDK hands its answers over from its own message loop: here on the next frame, and a
+        // failing handler is logged and does not reach the code that made the call.
         private static void Answer<T>(FacebookDelegate<T> callback, T result) where T : IResult
         {
             if (callback == null)
             {
                 return;
             }
-            try
+            MessageLoop.Post(() =>
             {
-                callback(result);
+                try
+                {
+                    callback(result);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(e.ToString());
+                }
+            });
+        }
+
+        private sealed class MessageLoop : MonoBehaviour
+        {
+            private static MessageLoop instance;
+            private readonly Queue<Action> pending = new Queue<Action>();
+
+            public static void Post(Action answer)
+            {
+                if (instance == null)
+                {
+                    GameObject host = new GameObject("Facebook SDK");
+                    UnityEngine.Object.DontDestroyOnLoad(host);
+                    instance = host.AddComponent<MessageLoop>();
+                }
+                instance.pending.Enqueue(answer);
             }
-            catch (Exception e)
+
+            private void Update()
             {
-                Debug.LogError(e.ToString());
+                for (int count = pending.Count; count > 0; count--)
+                {
+                    pending.Dequeue()();
+                }
             }
         }
 
