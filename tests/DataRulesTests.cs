@@ -8,25 +8,12 @@ using Extensions.UnityEngine;
 using UnityEngine;
 using Xunit;
 
-public class DataRulesTests : IDisposable
+public class DataRulesTests : GameTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "data-rules-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
+    public override void Dispose()
     {
-        EngineHost.Reset();
-        EngineHost.PersistentDataPath = null;
+        base.Dispose();
         Localization.Initialize();
-        if (Directory.Exists(dir)) Directory.Delete(dir, true);
-    }
-
-    // A start of the game (again) on this test's saved data.
-    GameManager StartGame()
-    {
-        EngineHost.Reset();
-        EngineHost.PersistentDataPath = dir;
-        Host.Setup();
-        return Singleton<GameManager>.Instance;
     }
 
     static Dictionary<string, object> Entry(string id, string name, long score)

@@ -11,36 +11,16 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class GameSceneJobsTests : IDisposable
+public class GameSceneJobsTests : GameTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "game-scene-jobs-" + Guid.NewGuid().ToString("N"));
-    readonly List<string> log = new List<string>();
     static readonly Vector2 Straight = new Vector2(540f, 1150f);
-
-    public GameSceneJobsTests()
-    {
-        EngineHost.Log = log.Add;
-    }
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        EngineHost.Log = Console.WriteLine;
-        EngineHost.PersistentDataPath = null;
-        if (Directory.Exists(dir)) Directory.Delete(dir, true);
-    }
-
-    static GameManager Gm => Singleton<GameManager>.Instance;
     static PlaySceneManager Manager => Object.FindObjectOfType<PlaySceneManager>();
 
     // A start of the game on this test's saved data, then what the menu does before loading GameScene.
     void Start(Action<GameManager> menu, int seed = 3)
     {
         UnityEngine.Random.InitState(seed);
-        EngineHost.Reset();
-        EngineHost.PersistentDataPath = dir;
-        Host.Setup();
-        menu(Gm);
+        menu(StartGame());
         Gm.GameSceneJustLoaded = true;
         EngineHost.LoadFirstScene("GameScene");
         EngineHost.Run(0.5f);
@@ -150,9 +130,7 @@ public class GameSceneJobsTests : IDisposable
         Assert.Equal(2, Gm.CurrentPhase.Index);
         Assert.True(Shown(Manager.phaseInformationPanel));
 
-        EngineHost.Reset();
-        EngineHost.PersistentDataPath = dir;
-        Host.Setup();
+        StartGame();
         Assert.False(Gm.GetStage("Stage.Park").GetPhase(2).Locked);
         Assert.Equal(20, Gm.GamePersistentData.Money);
     }

@@ -11,34 +11,18 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class MainMenuJobsTests : IDisposable
+public class MainMenuJobsTests : GameTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "main-menu-jobs-" + Guid.NewGuid().ToString("N"));
-    readonly List<string> log = new List<string>();
-
     public MainMenuJobsTests()
     {
         UnityEngine.Random.InitState(5);
-        EngineHost.Log = log.Add;
-        StartGame();
+        StartMenu();
     }
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        EngineHost.Log = Console.WriteLine;
-        EngineHost.PersistentDataPath = null;
-        if (Directory.Exists(dir)) Directory.Delete(dir, true);
-    }
-
-    static GameManager Gm => Singleton<GameManager>.Instance;
 
     // A start of the game (again) on this test's saved data, up to the first typed command.
-    void StartGame()
+    void StartMenu()
     {
-        EngineHost.Reset();
-        EngineHost.PersistentDataPath = dir;
-        Host.Setup();
+        StartGame();
         EngineHost.LoadFirstScene("Main menu");
         EngineHost.Run(0.5f);
     }
@@ -161,6 +145,18 @@ public class MainMenuJobsTests : IDisposable
 
         Assert.Equal(0, Gm.GamePersistentData.Money);
         Assert.Contains(log, line => line.Contains("declined"));
+
+        // Only a paid purchase (which a test alone can make) adds the pack's bills.
+        UnityPurchasing.TestPaymentsSucceed = true;
+        try
+        {
+            Assert.True(Program.Click("Buy money 0"));
+        }
+        finally
+        {
+            UnityPurchasing.TestPaymentsSucceed = false;
+        }
+        Assert.Equal(20000, Gm.GamePersistentData.Money);
     }
 
     [Fact]
@@ -169,7 +165,7 @@ public class MainMenuJobsTests : IDisposable
         Environment.SetEnvironmentVariable("GAME_LANGUAGE", "es");
         try
         {
-            StartGame();
+            StartMenu();
         }
         finally
         {
@@ -187,13 +183,13 @@ public class MainMenuJobsTests : IDisposable
         Gm.GamePersistentData.Money = 700;
         UnlockSchool();
 
-        StartGame();
+        StartMenu();
         Assert.Equal(200, Gm.GamePersistentData.Money);
         Assert.False(Gm.GetStage("Stage.School").Locked);
 
         EngineHost.PressKey(KeyCode.D);
         EngineHost.Run(0.1f);
-        StartGame();
+        StartMenu();
         Assert.Equal(0, Gm.GamePersistentData.Money);
         Assert.True(Gm.GetStage("Stage.School").Locked);
     }

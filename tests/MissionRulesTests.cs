@@ -9,28 +9,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MissionRulesTests : IDisposable
+public class MissionRulesTests : GameTest
 {
     // A stage as the Stages data file gives it, with one phase per story mission kind.
     const string StageCsv = "Kind,Stage,Index,MissionType,TargetValue,FirstTier,SecondTier,ThirdTier\n" +
         "Stage,S,0\nPhase,S,1,GoalsNormal,2,20,60,100\nPhase,S,2,Destroy,2\nPhase,S,3,Points,100\n";
-
-    readonly string dir = Path.Combine(Path.GetTempPath(), "mission-rules-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        EngineHost.PersistentDataPath = null;
-        if (Directory.Exists(dir)) Directory.Delete(dir, true);
-    }
-
-    GameManager StartGame()
-    {
-        EngineHost.Reset();
-        EngineHost.PersistentDataPath = dir;
-        Host.Setup();
-        return Singleton<GameManager>.Instance;
-    }
 
     // At level 0 every counted mission asks for 2.
     static Mission Make(MissionType type, bool consecutive = false)

@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class TutoCalleJobsTests : IDisposable
+public class TutoCalleJobsTests : GameTest
 {
     // A saved street-match list (as GameManager keeps it): two goal missions and a corner one.
     const string MissionsJson = "{\"missionList\":[" +
@@ -16,15 +16,6 @@ public class TutoCalleJobsTests : IDisposable
         "{\"missionType\":0,\"targetValue\":2,\"consecutive\":true,\"moneyYield\":20,\"skipCost\":25}," +
         "{\"missionType\":1,\"targetValue\":2,\"consecutive\":false,\"moneyYield\":20,\"skipCost\":25}]," +
         "\"constraintType\":{0},\"constraintValue\":0,\"requirements\":{}}";
-
-    readonly string dir = Path.Combine(Path.GetTempPath(), "tuto-calle-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        EngineHost.PersistentDataPath = null;
-        if (Directory.Exists(dir)) Directory.Delete(dir, true);
-    }
 
     void Start(string scene, int mision, Action prefs = null)
     {
