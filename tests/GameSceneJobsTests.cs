@@ -210,6 +210,15 @@ public class GameSceneJobsTests : GameTest
     }
 
     [Fact]
+    public void Job17_AnAchievementHitIsNotified()
+    {
+        PlayPhase("Stage.Park", 6);
+        Kick(Aim(Object.FindObjectOfType<Archivements>().transform.position), 1f);
+        Assert.Equal("Achievement unlocked!", TextOf("Achievement notification caption"));
+        Assert.Equal(Localization.GetString("Achievement.parqueManzana"), TextOf("Achievement notification description"));
+    }
+
+    [Fact]
     public void Job6_EachBoosterIsBoughtInTheShopAndUsed()
     {
         PlayPhase("Stage.Park", 5, money: 800);

@@ -193,4 +193,27 @@ public class MainMenuJobsTests : GameTest
         Assert.Equal(0, Gm.GamePersistentData.Money);
         Assert.True(Gm.GetStage("Stage.School").Locked);
     }
+
+    [Fact]
+    public void Job17_OfferwallOutlineAndOrientationGroups()
+    {
+        Assert.True(Program.Click("Offerwall button"));
+        Assert.Contains(log, line => line.Contains("offerwall opened"));
+
+        Text outlined = Object.FindObjectsOfType<Text>().First(t => t.name == "Portrait title");
+        Text plain = Object.FindObjectsOfType<Text>().First(t => t.name == "Play label");
+        Assert.True(outlined.MeshVertices.Count > plain.MeshVertices.Count);
+
+        Screen.orientation = ScreenOrientation.LandscapeLeft;
+        try
+        {
+            EngineHost.Run(1f);
+            Assert.Null(Object.FindObjectsOfType<Text>().FirstOrDefault(t => t.name == "Portrait title"));
+            Assert.Equal("Free Kick Challenge", TextOf("Landscape title"));
+        }
+        finally
+        {
+            Screen.orientation = ScreenOrientation.Portrait;
+        }
+    }
 }
