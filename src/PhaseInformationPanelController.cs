@@ -1,11 +1,7 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class PhaseInformationPanelController : MonoBehaviour {
-    public event Action OnBackButtonPressed = () => {};
-    public event Action OnGoButtonPressed = () => {};
-
+public class PhaseInformationPanelController : InformationPanelController {
     [SerializeField] private Text stageNameText;
     [SerializeField] private Text phaseNumberText;
     [SerializeField] private Text missionText;
@@ -14,33 +10,6 @@ public class PhaseInformationPanelController : MonoBehaviour {
     [SerializeField] private GameObject[] constraintIconList;
     // Points needed for one, two and three stars.
     [SerializeField] private Text[] tierTextList;
-
-    // The back button shows "back" in the menu and "exit" over the game.
-    [SerializeField] private GameObject backIcon;
-    [SerializeField] private GameObject exitIcon;
-    // Backdrop that blocks the game behind the panel.
-    [SerializeField] private GameObject modalBackground;
-
-    public bool Modal {
-        set {
-            modalBackground.SetActive(value);
-        }
-    }
-
-    public bool AskForExit {
-        set {
-            backIcon.SetActive(!value);
-            exitIcon.SetActive(value);
-        }
-    }
-
-    public void Show() {
-        gameObject.SetActive(true);
-    }
-
-    public void Hide() {
-        gameObject.SetActive(false);
-    }
 
     public void UpdatePhaseInformationPanel(Phase phase) {
         MissionController missionController = phase.MissionController;
@@ -62,16 +31,4 @@ public class PhaseInformationPanelController : MonoBehaviour {
             tierTextList[i].text = string.Format(pointsFormat, tierList[i]);
         }
     }
-
-    #region Button methods
-
-    public void OnBackButton() {
-        OnBackButtonPressed();
-    }
-
-    public void OnGoButton() {
-        OnGoButtonPressed();
-    }
-
-    #endregion
 }
