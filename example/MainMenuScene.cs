@@ -130,18 +130,7 @@ public static class MainMenuScene {
     }
 
     private static PhaseInformationPanelController PhaseInformationPanel(Component parent) {
-        PhaseInformationPanelController panel = Make.Panel<PhaseInformationPanelController>("Phase information panel", parent);
-        Make.Set(panel, "modalBackground", Make.Image("Modal background", panel).gameObject);
-        Make.Set(panel, "stageNameText", Make.Text("Info stage name", panel));
-        Make.Set(panel, "phaseNumberText", Make.Text("Info phase number", panel));
-        Make.Set(panel, "missionText", Make.Text("Info mission", panel));
-        Make.Set(panel, "constraintText", Make.Text("Info constraint", panel));
-        Make.Set(panel, "constraintIconList", new[] {
-            Make.Image("No constraint icon", panel).gameObject,
-            Make.Image("Attempts icon", panel).gameObject,
-            Make.Image("Time icon", panel).gameObject
-        });
-        Make.Set(panel, "tierTextList", new[] { Make.Text("Tier 1", panel), Make.Text("Tier 2", panel), Make.Text("Tier 3", panel) });
+        PhaseInformationPanelController panel = Make.PhaseInformationPanel(parent);
         Button back = Make.Button("Info back button", panel, panel.OnBackButton);
         Make.Set(panel, "backIcon", Make.Image("Back icon", back).gameObject);
         Make.Set(panel, "exitIcon", Make.Image("Exit icon", back).gameObject);
