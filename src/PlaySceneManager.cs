@@ -420,7 +420,6 @@ public class PlaySceneManager : MonoBehaviour
 
 
 
-        ballInstance.KickEnabled = true;
         shootGestureListener.enabled = true;
         pausemenu.Hide();
         timer.ResumeTimer();
@@ -573,7 +572,7 @@ public class PlaySceneManager : MonoBehaviour
                         break;
                     case ArcadeMode.OneFail:
                         missionConstraintType = MissionConstraintType.Attempts;
-                        constraintValue = 0;
+                        constraintValue = 1;
 
                         break;
                     default:
@@ -731,6 +730,7 @@ public class PlaySceneManager : MonoBehaviour
             barrierInstance.transform.Rotate(new Vector3(-90, 180, 0));
 
             barrierInstance.Reset();
+            barrierInstance.gameObject.SetActive(true);
         }
     }
 
@@ -1003,7 +1003,7 @@ public class PlaySceneManager : MonoBehaviour
         {
             MissionController missionController = gm.CurrentPhase.MissionController;
 
-            if (missionController.MissionType == MissionType.Points)
+            if (missionController.MissionType == MissionType.Destroy)
             {
                 missionController.RegisterGameplayEvent(GameplayEvents.Fail);
             }

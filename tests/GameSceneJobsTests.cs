@@ -243,8 +243,10 @@ public class GameSceneJobsTests : GameTest
 
         Assert.NotNull(GameObject.FindGameObjectWithTag("barrera"));
         Assert.True(Program.Click("Booster SuperForce"));
+        Kick(Straight, 8f);
+        Assert.Equal(10, Gm.CurrentPoints);
+        Assert.NotNull(GameObject.FindGameObjectWithTag("barrera"));
         Kick(Straight);
-        Assert.Null(GameObject.FindGameObjectWithTag("barrera"));
         Assert.Equal(10, Gm.CurrentPoints);
     }
 
@@ -269,6 +271,14 @@ public class GameSceneJobsTests : GameTest
         Assert.True(Program.Click("Pause button"));
         Assert.True(Program.Click("Exit button"));
         Assert.Equal("Main menu", SceneManager.GetActiveScene().name);
+
+        // Continue while a shot is in flight: the ball still comes back and the attempt counts.
+        PlayPhase("Stage.Park", 6);
+        Program.Swipe(new Vector2(540f, 240f), new Vector2(60f, 1150f));
+        Assert.True(Program.Click("Pause button"));
+        Assert.True(Program.Click("Continue button"));
+        EngineHost.Run(4f);
+        Assert.Equal("9", TextOf("Attempts left"));
     }
 
     [Fact]
@@ -283,6 +293,18 @@ public class GameSceneJobsTests : GameTest
         Assert.Equal(Gm.MissionManager[0].GetDescription(), TextOf("Mission notification caption"));
         Assert.True(Shown(Manager.menuWin));
         Assert.Equal(70, Gm.GamePersistentData.Money);
+    }
+
+    [Fact]
+    public void Job8_OneFailGoesOnWhileGoalsAreScoredAndEndsOnTheFirstMiss()
+    {
+        PlayArcade(ArcadeMode.OneFail, 3);
+        Kick(Straight);
+        Kick(Straight);
+        Assert.Equal(20, Gm.CurrentPoints);
+        Assert.False(Shown(Manager.menuFail));
+        Kick(new Vector2(60f, 1150f), 6f);
+        Assert.True(Shown(Manager.menuFail));
     }
 
     [Fact]
