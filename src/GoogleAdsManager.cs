@@ -41,7 +41,7 @@ public sealed class GoogleAdsManager : Singleton<GoogleAdsManager>
     {
         Debug.Log("Showing interstitial ad... ...");
 
-        if (Instance.interstitialAd.IsLoaded())
+        if (Instance.InterstitialIsReady)
         {
             Instance.interstitialAd.Show();
         }

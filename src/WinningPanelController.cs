@@ -89,7 +89,7 @@ public class WinningPanelController : MonoBehaviour
 
     public void SetExperienceToGain(int experiencePoints)
     {
-        experienceTarget = GameManager.Instance.CurrentPhase.AchievedStars;
+        experienceTarget = experiencePoints;
     }
 
     public void SetMoneyToGain(int money)

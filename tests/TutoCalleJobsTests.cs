@@ -65,6 +65,11 @@ public class TutoCalleJobsTests : GameTest
         Assert.True(UnityEngine.Object.FindObjectOfType<WinningPanelController>() != null);
         Assert.Equal(50, Saved.Money);
         Assert.Equal(100, Saved.ExperiencePoints);
+        EngineHost.Run(10f);
+        Assert.Equal("+100", Label("ExperienceGained").text);
+        Assert.Equal("+50", Label("MoneyGained").text);
+        Assert.True(Program.Click("WinContinueButton"));
+        Assert.Equal("Calle", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
