@@ -31,6 +31,9 @@ public class FacebookManager : Singleton<FacebookManager>
 
     public FacebookLeaderboards Leaderboards { get; private set; }
 
+    // True while a leaderboards request is unanswered: its answer serves every caller meanwhile.
+    private bool leaderboardsRequested;
+
     public bool LoggedIn
     {
         get { return FB.IsInitialized && FB.IsLoggedIn; }
@@ -93,13 +96,15 @@ public class FacebookManager : Singleton<FacebookManager>
 
     public void RequestLeaderboards()
     {
-        if (!LoggedIn)
+        if (!LoggedIn || leaderboardsRequested)
         {
             return;
         }
 
+        leaderboardsRequested = true;
         FB.API("/app/scores", HttpMethod.GET, (result) =>
         {
+            leaderboardsRequested = false;
             if (!string.IsNullOrEmpty(result.Error))
             {
                 return;
@@ -113,6 +118,10 @@ public class FacebookManager : Singleton<FacebookManager>
             OnRequestLeaderboardsSuccess();
 
             int pending = users.Count;
+            if (pending == 0)
+            {
+                OnRequestLeaderboardsUpdate();
+            }
             foreach (FacebookUser user in users)
             {
                 FB.API("/" + user.Id + "?fields=first_name", HttpMethod.GET, (nameResult) =>

@@ -115,6 +115,17 @@ public class MainMenuJobsTests : GameTest
         Assert.DoesNotContain(Object.FindObjectsOfType<Text>(), t => t.name == "School lock");
     }
 
+    // Every row of both rankings tables, the header left out, has its player's name.
+    static void AssertEveryRowHasAName()
+    {
+        foreach (string table in new[] { "Rankings rows", "Points rows" })
+        {
+            Text[] names = Find<Transform>(table).GetComponentsInChildren<Text>().Where(t => t.name.EndsWith("ame")).Skip(1).ToArray();
+            Assert.Equal(5, names.Length);
+            Assert.All(names, name => Assert.False(string.IsNullOrEmpty(name.text)));
+        }
+    }
+
     [Fact]
     public void Job10_LoginShowsFriendsInRankingsAndLikePays()
     {
@@ -128,11 +139,19 @@ public class MainMenuJobsTests : GameTest
         Assert.False(Program.Click("Like button"));
 
         Open("Rankings button");
+        AssertEveryRowHasAName();
         Transform rows = Find<Transform>("Rankings rows");
         RankingsTableEntry ana = rows.GetComponentsInChildren<RankingsTableEntry>().Single(e => e.userNameText.text == "ANA");
         Assert.Equal("1", ana.positionText.text);
         Assert.Equal("30", ana.goalsText.text);
         Assert.Equal("12", ana.matchesText.text);
+
+        // With no friend's score, the filler rows alone, named.
+        File.Delete(Path.Combine(dir, "social-scores.json"));
+        StartMenu();
+        Assert.True(Program.Click("Login button"));
+        Open("Rankings button");
+        AssertEveryRowHasAName();
     }
 
     [Fact]
