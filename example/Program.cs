@@ -20,6 +20,7 @@ public static class Program {
                 break;
             }
         }
+        EngineHost.Quit();
         return 0;
     }
 

@@ -414,6 +414,13 @@ public class GameManager : Singleton<GameManager>
         this.LoadData();
     }
 
+    // Like a Unity game's persistent manager, what changed since the last save is kept on quitting.
+    protected override void OnApplicationQuit()
+    {
+        this.SaveData();
+        base.OnApplicationQuit();
+    }
+
     public void SaveData()
     {
         PlayerPrefs.SetString(PersistentDataKey, JsonUtility.ToJson(this.gamePersistentData));

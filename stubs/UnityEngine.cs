@@ -1120,6 +1120,12 @@ namespace UnityEngine
             }
         }
 
+        // The application quits: every live behaviour gets OnApplicationQuit, as Unity sends it.
+        public static void Quit()
+        {
+            foreach (var b in behaviours.ToArray()) if (b.awoken && !b.m_Destroyed) Send(b, "OnApplicationQuit");
+        }
+
         // Destroys everything at once (newest first, so OnDestroy handlers still find the older managers)
         // and clears the host's registrations, input and time.
         public static void Reset()

@@ -2,6 +2,7 @@
 // scene as the example builds it, with clicks and waits on the stand-in's frame loop.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -211,6 +212,22 @@ public class MainMenuJobsTests : GameTest
         StartMenu();
         Assert.Equal(0, Gm.GamePersistentData.Money);
         Assert.True(Gm.GetStage("Stage.School").Locked);
+
+        // The Like bonus, never saved by the game itself, is kept when the program quits.
+        ProcessStartInfo program = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true
+        };
+        program.Environment["GAME_DATA_PATH"] = dir;
+        using (Process run = Process.Start(program))
+        {
+            run.StandardInput.Write("click Login button\nclick Like button\nquit\n");
+            run.StandardInput.Close();
+            run.StandardOutput.ReadToEnd();
+            run.WaitForExit();
+        }
+        StartMenu();
+        Assert.Equal(200, Gm.GamePersistentData.Money);
     }
 
     [Fact]
