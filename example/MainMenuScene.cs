@@ -27,7 +27,8 @@ public static class MainMenuScene {
 
         Canvas decor = Make.Obj<Canvas>("Decor canvas");
         Animated<BackgroundController>("Background", decor).multiScreenMenuSystem = menuSystem;
-        Animated<LogoController>("Logo", decor).multiScreenMenuSystem = menuSystem;
+        LogoController logo = Animated<LogoController>("Logo", decor);
+        logo.multiScreenMenuSystem = menuSystem;
         Animated<FlagController>("Flag", decor).multiScreenMenuSystem = menuSystem;
         OrientableGroupController title = Make.Obj<OrientableGroupController>("Title", decor);
         Text portraitTitle = Label("Portrait title", title, "Menu.Title");
@@ -45,7 +46,7 @@ public static class MainMenuScene {
         Make.Button("Message close button", message, message.CloseButtonPressed);
 
         menuSystem.menuItemList = new[] {
-            MainTabMenu(menuSystem, buyMoneyPanel, comingSoon),
+            MainTabMenu(menuSystem, buyMoneyPanel, comingSoon, decor, logo.gameObject),
             ArcadeSelection(menuSystem, manager),
             Rankings(menuSystem),
             StageSelection(menuSystem)
@@ -55,7 +56,7 @@ public static class MainMenuScene {
         }
     }
 
-    private static Canvas MainTabMenu(MultiscreenMenuSystem menuSystem, BuyMoneyPanelController buyMoneyPanel, ComingSoonPanelController comingSoon) {
+    private static Canvas MainTabMenu(MultiscreenMenuSystem menuSystem, BuyMoneyPanelController buyMoneyPanel, ComingSoonPanelController comingSoon, Canvas decor, GameObject logo) {
         Canvas canvas = Make.Obj<Canvas>("Main tab", menuSystem);
         ButtonSlidingMenuItem item = canvas.gameObject.AddComponent<ButtonSlidingMenuItem>();
         item.controlPanel = Make.Image("Control panel", canvas).rectTransform;
@@ -81,7 +82,26 @@ public static class MainMenuScene {
         Button offerwall = Make.Button("Offerwall button", canvas, null);
         offerwall.onClick.AddListener(offerwall.gameObject.AddComponent<SuperSonicBox>().OnButtonOfferwall);
         Make.Button("Buy money button", canvas, buyMoneyPanel.Show);
+
+        // The shop button hides the logo and the three stripes and shows the locker room and the shop
+        // with its canvas: blank placeholders with a label each (the code holds no shop content).
+        Button shopButton = Make.Button("Shop button", canvas, null);
+        llamarTienda shop = shopButton.gameObject.AddComponent<llamarTienda>();
+        shopButton.onClick.AddListener(shop.AlPulsar);
+        shop.logo = logo;
+        shop.franjaA = Placeholder("Stripe A", decor, true);
+        shop.franjaB = Placeholder("Stripe B", decor, true);
+        shop.franjaR = Placeholder("Stripe R", decor, true);
+        shop.lockerRoom = Placeholder("Locker room", decor, false);
+        shop.tiendaCanvas = Make.Panel<Canvas>("Shop canvas", null).gameObject;
+        shop.tienda = Placeholder("Shop", shop.tiendaCanvas.transform, false);
         return canvas;
+    }
+
+    private static GameObject Placeholder(string name, Component parent, bool active) {
+        GameObject placeholder = Make.Text(name, parent, name).gameObject;
+        placeholder.SetActive(active);
+        return placeholder;
     }
 
     private static Canvas StageSelection(MultiscreenMenuSystem menuSystem) {

@@ -70,6 +70,14 @@ public class MainMenuJobsTests : GameTest
     }
 
     [Fact]
+    public void Job1_TheShopButtonHidesTheLogoAndStripesAndShowsTheShop()
+    {
+        Assert.True(Program.Click("Shop button"));
+        Assert.DoesNotContain(Object.FindObjectsOfType<Component>(), c => c.name == "Logo" || c.name.StartsWith("Stripe"));
+        Assert.Equal(("Locker room", "Shop"), (TextOf("Locker room"), TextOf("Shop")));
+    }
+
+    [Fact]
     public void Job2_PhaseInfoThenGoLoadsGameSceneForThatPhase()
     {
         Open("Play button");
