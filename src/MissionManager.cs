@@ -215,6 +215,8 @@ public class MissionManager : IEnumerable<Mission>
   public void GenerateNewMissionList(int difficultyLevel)
   {
     this.missionList = this.GenerateSet(difficultyLevel);
+    // The street match's limit: 30 seconds, or the attempts the set needs and five misses.
+    this.constraintValue = this.constraintType == MissionConstraintType.Time ? 30 : this.MinimumRequiredAttempts + 5;
   }
 
   public void ResetProgress()

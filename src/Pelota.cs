@@ -149,7 +149,7 @@ public class Pelota : MonoBehaviour {
 
             Singleton<AudioManager>.Instance.PlaySoundEffect(ballKickSound, gameObject);
 
-            if (playSceneManager.doubleSwipeEnabled)
+            if (playSceneManager != null && playSceneManager.doubleSwipeEnabled)
             {
                 playSceneManager.doubleSwipeEnabled = false;
                 Time.timeScale = 0.5f;
@@ -211,8 +211,16 @@ public class Pelota : MonoBehaviour {
 		StopAllCoroutines ();
 
 		SetLock(false);
-        WinComprobation();
-        BorrarChutAnterior();
+        // Without a PlaySceneManager (the street match), the scene counts attempts and wins itself.
+        if (playSceneManager != null)
+        {
+            WinComprobation();
+            BorrarChutAnterior();
+        }
+        else
+        {
+            Destroy(GameObject.FindGameObjectWithTag("Booster"), 0);
+        }
         ColocarBalon();
         ColocarCamara();
         ColocarBooster();

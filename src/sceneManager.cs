@@ -162,13 +162,11 @@ public class sceneManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Wired to the pause panel's Continue button. It turns on kicking and the gesture listener,
-	/// then resumes the timer that IniciarMision left paused.
+	/// Wired to the pause panel's Continue button. It turns on the gesture listener, then resumes
+	/// the timer that IniciarMision left paused. The ball in play enables its own kick when placed.
 	/// </summary>
 	public void StartButon()
 	{
-		this.pelota = this.balon.GetComponent<Pelota>();
-		this.pelota.KickEnabled = true;
 		this.shootScript.enabled = true;
 		this.start = true;
 		this.pausemenu.Hide();
@@ -183,7 +181,8 @@ public class sceneManager : MonoBehaviour
 		this.balon = Singleton<GameManager>.Instance.GetRandomBall(GameStages.Calle).gameObject;
 		// Spawns the ball at a random spot: x from -15 to 15 and z from 11 to 20, at a height of
 		// 0.11.
-		UnityEngine.Object.Instantiate(this.balon, new Vector3(UnityEngine.Random.Range(-15f, 15f), 0.11f, UnityEngine.Random.Range(11f, 20f)), this.posBalon.transform.rotation);
+		this.pelota = UnityEngine.Object.Instantiate(this.balon, new Vector3(UnityEngine.Random.Range(-15f, 15f), 0.11f, UnityEngine.Random.Range(11f, 20f)), this.posBalon.transform.rotation).GetComponent<Pelota>();
+		this.pelota.OnRespawnTimeEnded += new Action(this.OnBallRespawn);
 		GameObject.FindGameObjectWithTag("bola").transform.LookAt(this.porteria.transform.position);
 		this.posCam = GameObject.FindGameObjectWithTag("bola").transform;
 		// Places the camera over the ball at a height of 1.5, facing the goal.
@@ -240,6 +239,28 @@ public class sceneManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Each new placement of the ball takes an attempt, unless every mission is done: then the match
+	/// is won. After a win or a loss, placements count no more.
+	/// </summary>
+	private void OnBallRespawn()
+	{
+		if (this.gameWin || this.gameLose)
+		{
+			return;
+		}
+		if (this.mision.CompletedAllMissions)
+		{
+			this.gameWin = true;
+			this.MissionComplete();
+			return;
+		}
+		if (this.mision.Constraint == MissionConstraintType.Attempts)
+		{
+			this.counter.DecrementTry();
+		}
+	}
+
+	/// <summary>
 	/// The gameLose check stops a late goal from winning after the fail panel is already shown.
 	/// </summary>
 	public void MissionComplete()
@@ -265,6 +286,7 @@ public class sceneManager : MonoBehaviour
 		Singleton<AudioManager>.Instance.PlaySoundEffect(this.ganar);
 		this.shootScript.enabled = false;
 		Singleton<GameManager>.Instance.GamePersistentData.ExperiencePoints += num * this.experienceMultiplier;
+		this.menuWin.SetExperienceToGain(num * this.experienceMultiplier);
 		int matchRecord = Singleton<GameManager>.Instance.GamePersistentData.MatchRecord;
 		Singleton<GameManager>.Instance.GamePersistentData.MatchRecord = Mathf.Max(matchRecord, Singleton<GameManager>.Instance.CurrentPoints);
 		Singleton<GameManager>.Instance.GamePersistentData.TotalMatches++;

@@ -56,21 +56,6 @@ public class GameSceneJobsTests : GameTest
         EngineHost.Run(seconds);
     }
 
-    // Where to swipe for the ball to reach the world point: the ball prefab kicks at 27 m/s towards
-    // the point the swipe ends on (on the goal plane z = 0, seen from the camera) plus 4 m/s upwards.
-    static Vector2 Aim(Vector3 target)
-    {
-        Camera camera = Camera.main;
-        Vector3 ball = GameObject.FindGameObjectWithTag("bola").transform.position;
-        Vector3 flat = new Vector3(target.x - ball.x, 0f, target.z - ball.z);
-        float time = flat.magnitude / 27f;
-        float up = ((target.y - ball.y + 4.905f * time * time) / time - 4f) / 27f;
-        Vector3 direction = flat.normalized * Mathf.Sqrt(1f - up * up) + Vector3.up * up;
-        Vector3 from = camera.transform.position;
-        Vector3 screen = camera.WorldToScreenPoint(from + direction * (-from.z / direction.z));
-        return new Vector2(screen.x, screen.y);
-    }
-
     static string TextOf(string name)
     {
         return Object.FindObjectsOfType<Text>().First(t => t.name == name).text;

@@ -130,6 +130,7 @@ public class MissionRulesTests : GameTest
             var manager = new MissionManager();
             manager.GenerateNewMissionList(i % 4);
             constraints.Add(manager.Constraint);
+            Assert.Equal(manager.Constraint == MissionConstraintType.Time ? 30 : manager.MinimumRequiredAttempts + 5, manager.ConstraintValue);
             Assert.Equal(3, manager.Count());
             Assert.All(manager, m => Assert.False(m.Completed));
             if (manager.Any(m => m.MissionType == MissionType.HitsTarget || m.MissionType == MissionType.PointsTarget))

@@ -15,7 +15,7 @@ public class TutoCalleJobsTests : GameTest
         "{\"missionType\":0,\"targetValue\":2,\"consecutive\":false,\"moneyYield\":10,\"skipCost\":25}," +
         "{\"missionType\":0,\"targetValue\":2,\"consecutive\":true,\"moneyYield\":20,\"skipCost\":25}," +
         "{\"missionType\":1,\"targetValue\":2,\"consecutive\":false,\"moneyYield\":20,\"skipCost\":25}]," +
-        "\"constraintType\":{0},\"constraintValue\":0,\"requirements\":{}}";
+        "\"constraintType\":{0},\"constraintValue\":{1},\"requirements\":{}}";
 
     void Start(string scene, int mision, Action prefs = null)
     {
@@ -105,7 +105,7 @@ public class TutoCalleJobsTests : GameTest
     {
         Start("Calle", 3, () => {
             PlayerPrefs.SetString("GamePersistentData", "{\"money\":200,\"totalGoals\":7,\"totalKicks\":9}");
-            PlayerPrefs.SetString("MissionManager", MissionsJson.Replace("{0}", "1"));
+            PlayerPrefs.SetString("MissionManager", MissionsJson.Replace("{0}", "1").Replace("{1}", "7"));
         });
         Assert.Equal("SCORE 2 GOALS IN A ROW", Label("PauseMission2").text);
         Assert.Equal("25", Label("SkipCost2").text);
@@ -122,11 +122,34 @@ public class TutoCalleJobsTests : GameTest
     }
 
     [Fact]
+    public void StreetMatchIsWonByKicksOnceEveryMissionIsDone()
+    {
+        Start("Calle", 3, () => PlayerPrefs.SetString("MissionManager", MissionsJson.Replace("{0}", "1").Replace("{1}", "7")));
+        Assert.Equal("6", Label("AttemptsLeft").text);
+        Assert.True(Program.Click("StartButton"));
+        Program.Swipe(new Vector2(540f, 240f), Aim(new Vector3(2.6f, 1.85f, -0.3f)));
+        EngineHost.Run(3.2f);
+        Assert.Equal("5", Label("AttemptsLeft").text);
+        Program.Swipe(new Vector2(540f, 240f), Aim(new Vector3(-2.6f, 1.85f, -0.3f)));
+        EngineHost.Run(3.2f);
+        Assert.True(GameManager.Instance.MissionManager.CompletedAllMissions);
+        Assert.Equal((50, 1), (Saved.ExperiencePoints, Saved.TotalMatches));
+
+        // Placements after the win take no attempt and win nothing more.
+        Kick(60f, 1150f);
+        EngineHost.Run(10f);
+        Assert.Equal(("5", "+50"), (Label("AttemptsLeft").text, Label("ExperienceGained").text));
+        Assert.Equal((50, 1), (Saved.ExperiencePoints, Saved.TotalMatches));
+    }
+
+    [Fact]
     public void StreetMatchLostOnTimeRetriesByTheMisionPref()
     {
-        Start("Calle", 0, () => PlayerPrefs.SetString("MissionManager", MissionsJson.Replace("{0}", "2")));
+        Start("Calle", 0, () => PlayerPrefs.SetString("MissionManager", MissionsJson.Replace("{0}", "2").Replace("{1}", "30")));
         Assert.True(Program.Click("StartButton"));
-        EngineHost.Run(0.5f);
+        EngineHost.Run(29.5f);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<LosingPanelController>());
+        EngineHost.Run(1f);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<LosingPanelController>());
         Assert.Equal(1, Saved.TotalMatches);
         EngineHost.Run(5.5f);
