@@ -129,7 +129,7 @@ public class MainMenuJobsTests : GameTest
     {
         foreach (string table in new[] { "Rankings rows", "Points rows" })
         {
-            Text[] names = Find<Transform>(table).GetComponentsInChildren<Text>().Where(t => t.name.EndsWith("ame")).Skip(1).ToArray();
+            Text[] names = Find<Transform>(table).GetComponentsInChildren<Text>().Where(t => t.name == "Name" || t.name == "Points name").Skip(1).ToArray();
             Assert.Equal(5, names.Length);
             Assert.All(names, name => Assert.False(string.IsNullOrEmpty(name.text)));
         }
