@@ -11,7 +11,7 @@ public static class CalleScene {
         Canvas canvas = global::Build.Obj<Canvas>("Canvas");
         TextPopupCanvasController popups = StreetParts.Popups(canvas);
         GolDetection goal = StreetParts.Goal(StreetParts.GoalMessage(canvas), popups, out GameObject[] corners);
-        StreetParts.Posts(null);
+        StreetParts.Posts(null).AddComponent<PostDetector>();
 
         GameObject manager = global::Build.Obj("ManagerEscena", null, "ManagerEscena");
         StreetParts.Listener(manager, camera, goal.transform, ground);
@@ -46,7 +46,9 @@ public static class CalleScene {
         scene.menuWin = StreetParts.WinPanel(canvas);
         global::Build.Button("NextStageButton", scene.menuWin.podiumGroup, scene.menuWin.NextStagePressed);
         scene.menuFail = StreetParts.LosePanel(canvas);
-        scene.botonPause = global::Build.Button("PauseButton", canvas, scene.LlamarPausa).gameObject;
+        Button pauseButton = global::Build.Button("PauseButton", canvas, scene.LlamarPausa);
+        pauseButton.onClick.AddListener(scene.UpdateList);
+        scene.botonPause = pauseButton.gameObject;
         scene.botonPause.SetActive(false);
 
         // The pause panel: mission list with stars, completed marks and skip buttons, the stats rows.

@@ -220,6 +220,7 @@ public class Pelota : MonoBehaviour {
         else
         {
             Destroy(GameObject.FindGameObjectWithTag("Booster"), 0);
+            diana.diana = false;
         }
         ColocarBalon();
         ColocarCamara();

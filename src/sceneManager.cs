@@ -43,8 +43,8 @@ public class sceneManager : MonoBehaviour
 		this.pausemenu.OnExitPressed += new Action(this.Exit);
 		this.pausemenu.OnResetPressed += new Action(this.RepeatLevel);
 		this.pausemenu.OnContinuePressed += new Action(this.StartButon);
-		// Booster.OnBoosterTaken and AdsManager.OnVideoWached are static events that outlive this
-		// object, so OnDestroy removes these handlers again.
+		// Booster.OnBoosterTaken, PostDetector.OnPostDetected and AdsManager.OnVideoWached are static
+		// events that outlive this object, so OnDestroy removes these handlers again.
 		AdsManager.OnVideoWached += this.DespuesPubli;
 		this.menuWin.OnContinuePressed += new Action(this.NextLevel);
 		this.menuWin.OnNextStagePressed += new Action(this.GoToNextLevel);
@@ -56,6 +56,8 @@ public class sceneManager : MonoBehaviour
 		this.menuFail.OnRetryPanelDissapear += new Action(this.ShowInsterticial);
 		this.boostermenu.OnBoosterClick += new Action<BoosterTypes>(this.OnBoosterClick);
 		Booster.OnBoosterTaken += new Action<BoosterTypes>(this.OnBoosterTaken);
+		PostDetector.OnPostDetected += new Action(this.OnPostDetected);
+		this.diana.GetComponent<Diana>().OnTargetHit += new Action<int>(this.OnTargetHit);
 		// Skipping an objective marks it complete and charges skipCoste from the saved money.
 		this.pausemenu.OnObjectiveSkipped += delegate(int missionIndex)
 		{
@@ -112,6 +114,7 @@ public class sceneManager : MonoBehaviour
 			Singleton<FacebookManager>.Instance.OnLoginSuccess -= new Action(this.FacebookLoginSuccess);
 		}
 		Booster.OnBoosterTaken -= new Action<BoosterTypes>(this.OnBoosterTaken);
+		PostDetector.OnPostDetected -= new Action(this.OnPostDetected);
 		AdsManager.OnVideoWached -= this.DespuesPubli;
 	}
 
@@ -240,10 +243,12 @@ public class sceneManager : MonoBehaviour
 
 	/// <summary>
 	/// Each new placement of the ball takes an attempt, unless every mission is done: then the match
-	/// is won. After a win or a loss, placements count no more.
+	/// is won. A shot that left the missions' progress unchanged is a fail, which resets the "in a
+	/// row" missions. After a win or a loss, placements count no more.
 	/// </summary>
 	private void OnBallRespawn()
 	{
+		this.postDetected = false;
 		if (this.gameWin || this.gameLose)
 		{
 			return;
@@ -254,9 +259,40 @@ public class sceneManager : MonoBehaviour
 			this.MissionComplete();
 			return;
 		}
+		if (this.missionHash == this.mision.Hash)
+		{
+			this.mision.RegisterMissionEvent(GameplayEvents.Fail, 0);
+		}
+		else
+		{
+			this.missionHash = this.mision.Hash;
+		}
 		if (this.mision.Constraint == MissionConstraintType.Attempts)
 		{
 			this.counter.DecrementTry();
+		}
+	}
+
+	/// <summary>
+	/// A hit on the target counts for the target missions and adds its score, shown at the ball.
+	/// </summary>
+	private void OnTargetHit(int score)
+	{
+		this.mision.RegisterMissionEvent(GameplayEvents.HitTarget, 0);
+		this.mision.RegisterMissionEvent(GameplayEvents.PointsByTarget, score);
+		Singleton<GameManager>.Instance.CurrentPoints += score;
+		this.textPopupCanvas.ShowTargetPoints(this.pelota.transform.position, score);
+	}
+
+	/// <summary>
+	/// A post or the crossbar counts once per shot for the crossbar missions.
+	/// </summary>
+	private void OnPostDetected()
+	{
+		if (!this.postDetected)
+		{
+			this.postDetected = true;
+			this.mision.RegisterMissionEvent(GameplayEvents.HitCrossbar, 0);
 		}
 	}
 
@@ -522,6 +558,13 @@ public class sceneManager : MonoBehaviour
 	private MissionManager mision;
 
 	private Pelota pelota;
+
+	/// <summary>
+	/// The missions' progress (MissionManager.Hash) at the previous placement of the ball.
+	/// </summary>
+	private int missionHash;
+
+	private bool postDetected;
 
 	private ShootGestureListener shootScript;
 

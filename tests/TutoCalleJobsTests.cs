@@ -143,6 +143,34 @@ public class TutoCalleJobsTests : GameTest
     }
 
     [Fact]
+    public void StreetMatchCountsEachTargetHitAndAMissEndsARow()
+    {
+        string targetSet = MissionsJson.Replace("{0}", "1").Replace("{1}", "7").Replace("\"missionType\":1,", "\"missionType\":3,");
+        Start("Calle", 3, () => PlayerPrefs.SetString("MissionManager", targetSet.Replace("{}", "{\"targets\":true}")));
+        MissionManager missions = GameManager.Instance.MissionManager;
+        Assert.True(Program.Click("StartButton"));
+        Vector3 target = GameObject.FindGameObjectWithTag("Diana").transform.position;
+        Program.Swipe(new Vector2(540f, 240f), Aim(target));
+        EngineHost.Run(1.2f);
+        Assert.StartsWith("+", Label("PointsPopup(Clone)").text);
+        EngineHost.Run(2f);
+        Assert.Equal(1, missions[2].CurrentValue);
+
+        // Goal, miss, goal: the row of goals starts again after the miss.
+        foreach (float x in new[] { 2f, 12f, 2f })
+        {
+            Program.Swipe(new Vector2(540f, 240f), Aim(new Vector3(x, 0.6f, -0.8f)));
+            EngineHost.Run(3.2f);
+        }
+        Assert.Equal((2, 1), (missions[0].CurrentValue, missions[1].CurrentValue));
+
+        // Each shot may hit the target once more.
+        Program.Swipe(new Vector2(540f, 240f), Aim(target));
+        EngineHost.Run(3.2f);
+        Assert.True(missions[2].Completed);
+    }
+
+    [Fact]
     public void StreetMatchLostOnTimeRetriesByTheMisionPref()
     {
         Start("Calle", 0, () => PlayerPrefs.SetString("MissionManager", MissionsJson.Replace("{0}", "2").Replace("{1}", "30")));
