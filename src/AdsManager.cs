@@ -36,7 +36,7 @@ public class AdsManager : MonoBehaviour
     public void AlHacerClick ()
     {
 		// If no ad is ready, nothing is shown and no event fires.
-		if (Advertisement.IsReady())
+		if (Advertisement.IsReady("rewardedVideo"))
 		{
 			ShowOptions options = new ShowOptions()
 			{

@@ -50,8 +50,9 @@ public class CsvRow : IEnumerable<string>
             }
 
             // This check comes after the opening test, so a piece like "abc" opens and closes in
-            // the same pass and leaves abc.
-            if(betweenQuotes && item.EndsWith("\""))
+            // the same pass and leaves abc. A lone quote that has just opened the field leaves
+            // nothing to close, so it stays open.
+            if(betweenQuotes && item.EndsWith("\"") && currentItem.Length > 0)
             {
                 betweenQuotes = false;
                 currentItem = currentItem.Substring(0, currentItem.Length - 1);
@@ -91,7 +92,7 @@ public class CsvRow : IEnumerable<string>
                 currentItem = currentItem.Substring(1);
             }
 
-            if(betweenQuotes && item.EndsWith("\""))
+            if(betweenQuotes && item.EndsWith("\"") && currentItem.Length > 0)
             {
                 betweenQuotes = false;
                 currentItem = currentItem.Substring(0, currentItem.Length - 1);

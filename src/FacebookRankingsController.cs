@@ -31,6 +31,7 @@ public class FacebookRankingsController : MonoBehaviour {
       Singleton<FacebookManager>.Instance.OnLogoutError -= OnLogoutError;
       Singleton<FacebookManager>.Instance.OnLogoutSuccess -= OnLogoutSuccess;
       Singleton<FacebookManager>.Instance.OnRequestLeaderboardsUpdate -= OnRequestLeaderboardsUpdate;
+      Singleton<FacebookManager>.Instance.OnRequestLeaderboardsSuccess -= OnRequestLeaderboardsSuccess;
     }
   }
 

@@ -67,6 +67,7 @@ public class FingerHelperController : MonoBehaviour {
 
     public void ShowInBoosterArea() {
         gameObject.SetActive(true);
+        StopAllCoroutines();
         running = true;
         StartCoroutine(AnimateBoosterArea());
     }

@@ -13,6 +13,9 @@ public class FlagController : MonoBehaviour {
 
 		StartCoroutine(CheckCurrentMenu());
 	}
+	private void OnDestroy() {
+		multiScreenMenuSystem.OnMenuChange -= OnMenuChange;
+	}
 	private void OnMenuChange(int menuNumber) {
 		switch (menuNumber) {
 		case 1:

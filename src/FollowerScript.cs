@@ -29,7 +29,7 @@ public class FollowerScript : MonoBehaviour
         {
             // With intensity 10 at 60 fps, each frame covers about 16% of the remaining gap. Lerp
             // clamps the fraction at 1.
-            transform.localPosition = Vector3.Lerp(transform.position, followingTransform.position, followingIntensity * Time.deltaTime);
+            transform.position = Vector3.Lerp(transform.position, followingTransform.position, followingIntensity * Time.deltaTime);
         }
 	}
 }

@@ -28,8 +28,12 @@ public class GameDisplayPanel : MonoBehaviour {
     // Use this for initialization
     private void Awake () {
         alive = true;
-        StartCoroutine(UpdateObjective());
         Singleton<GameManager>.Instance.OnCurrentPointsChanged +=  OnCurrentPointsChanged;
+    }
+
+    // Deactivation stops the objective loop, so each activation starts it again.
+    private void OnEnable () {
+        StartCoroutine(UpdateObjective());
     }
 
     private void OnDestroy()
@@ -114,8 +118,9 @@ public class GameDisplayPanel : MonoBehaviour {
 
     private void OnCurrentPointsChanged(int newPoints)
     {
-        // No count starts while the object is inactive, so the shown points stay as they were.
-        if (this.gameObject.activeSelf)
+        // No count starts while the object is inactive in the hierarchy, so the shown points stay
+        // as they were.
+        if (this.gameObject.activeInHierarchy)
         {
             StartCoroutine(GivePoints(newPoints));
         }

@@ -147,6 +147,7 @@ public class LataTutorial : MonoBehaviour
         stopcam.Stop();
         texto.messageText.text = " ";
         palo.texto.SetActive(false);
+        bool golMarcado = gol.goool;
         gol.goool = false;
 
             mision = PlayerPrefs.GetInt("mision");
@@ -195,7 +196,7 @@ public class LataTutorial : MonoBehaviour
                     GameObject.FindGameObjectWithTag("barrera").transform.Translate(new Vector3(0, 0, 10));
                     GameObject.FindGameObjectWithTag("barrera").transform.Rotate(new Vector3(-90, 180, 0));
                 }
-                else if(boosterutilizado && !gol.goool)
+                else if(boosterutilizado && !golMarcado)
                 {
                     start.boostermenu.doubleSwipeButton.gameObject.SetActive(true);
 

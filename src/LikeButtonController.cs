@@ -5,6 +5,9 @@ public class LikeButtonController : MonoBehaviour {
 		gameObject.SetActive (false);
 		Singleton<FacebookManager>.Instance.OnLoginSuccess += OnLoginSuccess;
 		Singleton<FacebookManager>.Instance.OnLogoutSuccess += OnLogoutSuccess;
+		if (Singleton<FacebookManager>.Instance.LoggedIn) {
+			OnLoginSuccess ();
+		}
 	}
 	void Start () {
         if (Singleton<FacebookManager>.Instance.LoggedIn)

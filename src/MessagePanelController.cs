@@ -48,14 +48,16 @@ public class MessagePanelController : MonoBehaviour {
 		/// Shows the message panel.
 		/// </summary>
 		public void Show() {
+			button.SetActive(true);
 			gameObject.SetActive(true);
 			OnOpening();
 		}
 
 		/// <summary>
-		/// Shows the message panel.
+		/// Shows the message panel without its button.
 		/// </summary>
 		public void ShowWithoutButton() {
+			button.SetActive(false);
 			gameObject.SetActive(true);
 			OnOpening();
 		}

@@ -127,6 +127,8 @@ public class MissionController
 
   public void RegisterGameplayEvent(GameplayEvents gameplayEvent)
   {
+    bool wasCompleted = this.MissionCompleted;
+
     if (gameplayEvent == GameplayEvents.Fail && this.missionType == MissionType.Destroy)
     {
       this.dronePoints = 50;
@@ -166,7 +168,7 @@ public class MissionController
       this.currentValue++;
     }
 
-    if (this.currentValue >= this.targetValue)
+    if (!wasCompleted && this.MissionCompleted)
     {
       this.OnMissionHasBeenCompleted();  
     }
@@ -179,12 +181,14 @@ public class MissionController
 
   public void RegisterGameplayPoints(int points)
   {
+    bool wasCompleted = this.MissionCompleted;
+
     if (this.missionType == MissionType.Points)
     {
-      this.currentValue += points;
+      this.CurrentValue += points;
     }
 
-    if (this.currentValue >= this.targetValue)
+    if (!wasCompleted && this.MissionCompleted)
     {
       this.OnMissionHasBeenCompleted(); 
     }

@@ -251,7 +251,7 @@ public class MissionManager : IEnumerable<Mission>
   private List<Mission> GenerateTimedSet(int currentLevel)
   {
     var missions = new List<Mission>();
-    switch (UnityEngine.Random.Range(0, 9))
+    switch (UnityEngine.Random.Range(0, 10))
     {
       case 0:
       missions.Add(MissionGenerator.GenerateMission(currentLevel, MissionType.GoalsNormal));
@@ -340,7 +340,7 @@ public class MissionManager : IEnumerable<Mission>
   private List<Mission> GenerateTriedSet(int currentLevel)
   {
     var missions = new List<Mission>();
-    switch (UnityEngine.Random.Range(0, 9))
+    switch (UnityEngine.Random.Range(0, 10))
     {
       case 0:
       missions.Add(MissionGenerator.GenerateMission(currentLevel, MissionType.GoalsNormal));

@@ -89,7 +89,8 @@ public class PhaseButtonController : MonoBehaviour
 
             if (this.pulsating)
             {
-                StartCoroutine(PulseSelf());
+                StopCoroutine("PulseSelf");
+                StartCoroutine("PulseSelf");
             }
         }
     }

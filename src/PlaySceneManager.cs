@@ -269,7 +269,7 @@ public class PlaySceneManager : MonoBehaviour
                 RectTransform counterRectTransform = counter.GetComponent<RectTransform>();
 
                 timerRectTransform.pivot = new Vector2(0.5f, timerRectTransform.pivot.y);
-                counterRectTransform.pivot = new Vector2(0.5f, timerRectTransform.pivot.y);
+                counterRectTransform.pivot = new Vector2(0.5f, counterRectTransform.pivot.y);
 
                 timerRectTransform.SetAnchorX(0.5f);
                 counterRectTransform.SetAnchorX(0.5f);
@@ -452,7 +452,7 @@ public class PlaySceneManager : MonoBehaviour
         float ambientClipVolume = stageDefinition.AmbientClipVolume;
 
         // Analytics code //
-        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, "GameScene", currentStage.Key, currentStage.Index);
+        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, "GameScene", currentStage.Key, currentStage.Index.ToString());
 
         Singleton<AudioManager>.Instance.AmbientSoundVolume = ambientClipVolume;
         Singleton<AudioManager>.Instance.PlayAmbientSound(ambientClip);
@@ -942,14 +942,17 @@ public class PlaySceneManager : MonoBehaviour
     IEnumerator RetrasoMenuLoose(float seconds)
     {
         yield return new WaitForSeconds(seconds);
-        Phase currentPhase = Singleton<GameManager>.Instance.CurrentPhase;
-        var currentPhaseDescriptor = string.Format("{0},{1}", currentPhase.StageKey, currentPhase.Index);
+        if (gm.GameMode == GameMode.Story)
+        {
+            Phase currentPhase = Singleton<GameManager>.Instance.CurrentPhase;
+            var currentPhaseDescriptor = string.Format("{0},{1}", currentPhase.StageKey, currentPhase.Index);
 
-        Singleton<FacebookManager>.Instance.LogCustomEvent("level_failed", currentPhaseDescriptor);
-        Singleton<GameManager>.Instance.GoogleAnalyticsInstance.LogEvent("Phase ended", "Fail", currentPhaseDescriptor, 0);
+            Singleton<FacebookManager>.Instance.LogCustomEvent("level_failed", currentPhaseDescriptor);
+            Singleton<GameManager>.Instance.GoogleAnalyticsInstance.LogEvent("Phase ended", "Fail", currentPhaseDescriptor, 0);
+        }
 
         // GameMetrics code
-        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Fail, "GameScene", Singleton<GameManager>.Instance.CurrentStage.Key, Singleton<GameManager>.Instance.CurrentStage.Index);
+        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Fail, "GameScene", Singleton<GameManager>.Instance.CurrentStage.Key, Singleton<GameManager>.Instance.CurrentStage.Index.ToString());
 
         menuFail.Show();
 
@@ -1476,7 +1479,7 @@ public class PlaySceneManager : MonoBehaviour
         Singleton<GameManager>.Instance.GoogleAnalyticsInstance.LogEvent("In-game purchase", "Retry", transactionId, spentBills);
 
         // GameMetrics code
-        GameAnalyticsSDK.GameAnalytics.NewResourceEvent(GameAnalyticsSDK.GAResourceFlowType.Source, "Bills", spentBills, "Retry", "Retry");
+        GameAnalyticsSDK.GameAnalytics.NewResourceEvent(GameAnalyticsSDK.GAResourceFlowType.Sink, "Bills", spentBills, "Retry", "Retry");
 
 
         Singleton<GameManager>.Instance.PreserveProgress = true;

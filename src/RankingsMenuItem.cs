@@ -29,6 +29,7 @@ public class RankingsMenuItem : MonoBehaviour, MultiscreenMenuItem {
         if (FacebookManager.Instance != null) {
             FacebookManager.Instance.OnLoginSuccess -= OnLoginSuccess;
             FacebookManager.Instance.OnRequestLeaderboardsUpdate -= OnRequestLeaderboardsUpdate;
+            FacebookManager.Instance.OnRequestLeaderboardsSuccess -= OnRequestLeaderboardsSuccess;
         }
     }
 

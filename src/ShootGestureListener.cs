@@ -78,7 +78,7 @@ public class ShootGestureListener : MonoBehaviour {
 							touchIsTracked = true;
 
 							touchPoints.Clear();
-							trailObject.transform.position = GetProjectedPosition(Input.mousePosition);
+							trailObject.transform.position = GetProjectedPosition(touch.position);
 							trailRenderer.Clear();
 						}
 					}

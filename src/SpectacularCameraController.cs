@@ -135,7 +135,7 @@ public class SpectacularCameraController : MonoBehaviour
             float currentYAngle = Mathf.Abs(transform.rotation.eulerAngles.y - 180);
             float limitMultiplier = 1 - currentYAngle / rotationLimit;
 
-            transform.rotation = Quaternion.Slerp(transform.rotation, targetOrientation, movementIntensity * instantIntensity * limitMultiplier);
+            transform.rotation = Quaternion.Slerp(transform.rotation, targetOrientation, rotationIntensity * instantIntensity * limitMultiplier);
 
 			normalizedTime += Time.unscaledDeltaTime * animTimeInversed;
 			yield return null;

@@ -108,7 +108,7 @@ public class SpectacularCameraTuto : MonoBehaviour
 			Quaternion targetOrientation = Quaternion.LookRotation(lookDirection, Vector3.up);
 			
 			// There is no yaw limit here, so the camera can turn fully toward the ball.
-			transform.rotation = Quaternion.Slerp(transform.rotation, targetOrientation, movementIntensity*instantIntensity);
+			transform.rotation = Quaternion.Slerp(transform.rotation, targetOrientation, rotationIntensity*instantIntensity);
 
 			normalizedTime += Time.unscaledDeltaTime * animTimeInversed;
 			yield return null;

@@ -247,7 +247,7 @@ public class StageSelectionMenuItem : MonoBehaviour, MultiscreenMenuItem {
             GameManager.Instance.GamePersistentData.Money -= stage.UnlockCost;
             FacebookManager.Instance.LogSoftPurchase(stage.Key, stage.UnlockCost);
             GameManager.Instance.GoogleAnalyticsInstance.LogEvent("In-game purchase", "Stage unlock", stage.Key, stage.UnlockCost);
-            GameAnalytics.NewResourceEvent(GAResourceFlowType.Source, "Bills", stage.UnlockCost, stage.Key, "Stage unlock");
+            GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, "Bills", stage.UnlockCost, stage.Key, "Stage unlock");
             UpdateStageSelectionPanel();
             stageSelector.UpdateSelectableStages();
         }

@@ -195,11 +195,12 @@ public class sceneManager : MonoBehaviour
 		{
 			this.timer.gameObject.SetActive(true);
 			// A time limit of 30 with the Extra Time booster stored gives 45 seconds. The stored
-			// booster is used up here.
+			// booster is used up here, and the button that Awake lit for it goes out.
 			int num = this.mision.ConstraintValue;
 			if (Singleton<GameManager>.Instance.GamePersistentData.BoosterStatus.ExtraTime15Active)
 			{
 				Singleton<GameManager>.Instance.GamePersistentData.BoosterStatus.ExtraTime15Active = false;
+				this.boostermenu.timeButton.gameObject.SetActive(false);
 				num += 15;
 			}
 			this.timer.StartTimer(num);
@@ -210,12 +211,13 @@ public class sceneManager : MonoBehaviour
 		if (this.mision.Constraint == MissionConstraintType.Attempts)
 		{
 			this.counter.gameObject.SetActive(true);
-			// The Extra Try booster adds one attempt and is used up here. The mission fails when
-			// the counter goes negative.
+			// The Extra Try booster adds one attempt and is used up here, and its button goes out.
+			// The mission fails when the counter goes negative.
 			int num2 = this.mision.ConstraintValue;
 			if (Singleton<GameManager>.Instance.GamePersistentData.BoosterStatus.ExtraTry1Active)
 			{
 				Singleton<GameManager>.Instance.GamePersistentData.BoosterStatus.ExtraTry1Active = false;
+				this.boostermenu.tryButton.gameObject.SetActive(false);
 				num2++;
 			}
 			this.counter.CounterValue = num2;
@@ -237,7 +239,7 @@ public class sceneManager : MonoBehaviour
 		}
 		if (this.mision.Requirements.Pockets)
 		{
-			UnityEngine.Object.Instantiate(this.tela, new Vector3(0f, 0f, 0f), new Quaternion(0f, 0f, 0f, 0f));
+			UnityEngine.Object.Instantiate(this.tela, new Vector3(0f, 0f, 0f), Quaternion.identity);
 		}
 	}
 
@@ -313,7 +315,8 @@ public class sceneManager : MonoBehaviour
 			this.menuWin.SetMissionCompletedColor(i, true);
 		}
 		// The experience awarded is the sum of all missions' MoneyYield times
-		// experienceMultiplier. For example, yields of 10, 20 and 30 give 60.
+		// experienceMultiplier. For example, yields of 10, 20 and 30 give 60. The money awarded is
+		// the same sum times moneyMultiplier.
 		int num = 0;
 		foreach (Mission mission in Singleton<GameManager>.Instance.MissionManager)
 		{
@@ -323,6 +326,8 @@ public class sceneManager : MonoBehaviour
 		this.shootScript.enabled = false;
 		Singleton<GameManager>.Instance.GamePersistentData.ExperiencePoints += num * this.experienceMultiplier;
 		this.menuWin.SetExperienceToGain(num * this.experienceMultiplier);
+		Singleton<GameManager>.Instance.GamePersistentData.Money += num * this.moneyMultiplier;
+		this.menuWin.SetMoneyToGain(num * this.moneyMultiplier);
 		int matchRecord = Singleton<GameManager>.Instance.GamePersistentData.MatchRecord;
 		Singleton<GameManager>.Instance.GamePersistentData.MatchRecord = Mathf.Max(matchRecord, Singleton<GameManager>.Instance.CurrentPoints);
 		Singleton<GameManager>.Instance.GamePersistentData.TotalMatches++;
@@ -551,7 +556,7 @@ public class sceneManager : MonoBehaviour
 	private int experienceMultiplier = 1;
 
 	/// <summary>
-	/// Doubled by the Double Money booster.
+	/// Multiplies the money awarded in MissionComplete; doubled by the Double Money booster.
 	/// </summary>
 	private int moneyMultiplier = 1;
 

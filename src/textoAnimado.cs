@@ -1,5 +1,5 @@
 /*
- * Scales a text object along pulseCurve for one short pulse whenever the R key is held.
+ * Scales a text object along pulseCurve for one short pulse whenever the R key is pressed.
  */
 using System.Collections;
 using UnityEngine;
@@ -25,9 +25,8 @@ public class textoAnimado : MonoBehaviour
 
 	private void Update()
 	{
-		// GetKey is true on every frame the key is held, so a new Pulse starts on each of those
-		// frames.
-		if (Input.GetKey(KeyCode.R))
+		// GetKeyDown is true only on the frame the key goes down, so one Pulse starts per press.
+		if (Input.GetKeyDown(KeyCode.R))
 		{
 			base.StartCoroutine("Pulse");
 		}

@@ -11,14 +11,15 @@ namespace GameAnalyticsSDK
 
     public enum GAResourceFlowType
     {
-        Source
+        Source,
+        Sink
     }
 
     public static class GameAnalytics
     {
-        public static void NewProgressionEvent(GAProgressionStatus progressionStatus, string progression01, string progression02, int score)
+        public static void NewProgressionEvent(GAProgressionStatus progressionStatus, string progression01, string progression02, string progression03)
         {
-            UnityEngine.Debug.Log("GameAnalytics: progression " + progressionStatus + ":" + progression01 + ":" + progression02 + " score " + score);
+            UnityEngine.Debug.Log("GameAnalytics: progression " + progressionStatus + ":" + progression01 + ":" + progression02 + ":" + progression03);
         }
 
         public static void NewProgressionEvent(GAProgressionStatus progressionStatus, string progression01, string progression02, string progression03, int score)

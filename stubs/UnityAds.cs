@@ -1,5 +1,5 @@
-// Stand-in for the Unity Ads SDK (UnityEngine.Advertisements, legacy API): initialising marks the
-// service ready, and showing a placement logs it and reports the video as watched to the end.
+// Stand-in for the Unity Ads SDK (UnityEngine.Advertisements, legacy API): initialising marks every
+// placement ready, and showing a placement logs it and reports the video as watched to the end.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -31,7 +31,7 @@ namespace UnityEngine.Advertisements
             Debug.Log("Unity Ads: initialized game " + gameId + (testMode ? " (test mode)" : ""));
         }
 
-        public static bool IsReady()
+        public static bool IsReady(string placementId)
         {
             return gameId != null;
         }
@@ -39,7 +39,7 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions options)
         {
             ShowResult result = ShowResult.Finished;
-            if (IsReady())
+            if (IsReady(placementId))
             {
                 Debug.Log("Unity Ads: showed placement " + placementId);
             }

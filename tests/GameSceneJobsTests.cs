@@ -269,8 +269,8 @@ public class GameSceneJobsTests : GameTest
     [Fact]
     public void Job8_ArcadeMissionsCompleteWithNotificationsAndPayMoney()
     {
-        // Seed 7: score 2 goals, 2 top-corner goals and 2 top-corner goals in a row.
-        PlayArcade(ArcadeMode.Normal, 7);
+        // Seed 27: score 2 goals, 2 top-corner goals and 2 top-corner goals in a row.
+        PlayArcade(ArcadeMode.Normal, 27);
         Assert.Equal(MissionType.GoalsBordered, Gm.MissionManager[1].MissionType);
         Kick(Aim(new Vector3(2.6f, 1.85f, -0.3f)));
         Kick(Aim(new Vector3(-2.6f, 1.85f, -0.3f)));

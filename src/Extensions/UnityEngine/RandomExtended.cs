@@ -22,11 +22,11 @@ namespace Extensions.UnityEngine
         /// </summary>
         public static float NextGaussian(float mu = 0, float sigma = 1)
         {
-            var u1 = global::UnityEngine.Random.value;
+            var u1 = global::UnityEngine.Random.Range(float.Epsilon, 1f);
             var u2 = global::UnityEngine.Random.value;
  
-            // This is the Box-Muller transform: two uniform values in [0,1] become one standard
-            // normal sample with mean 0 and deviation 1.
+            // This is the Box-Muller transform: two uniform values, u1 in (0,1] so that its log is
+            // finite and u2 in [0,1], become one standard normal sample with mean 0 and deviation 1.
             var randStdNormal = Mathf.Sqrt(-2.0f * Mathf.Log(u1)) * Mathf.Sin(2.0f * Mathf.PI * u2);
  
             // Shifts and scales the standard sample. For example, mu 5 and sigma 2 keep about 95%
