@@ -31,6 +31,9 @@ public class DataRulesTests : GameTest
         Assert.Equal(new[] { "List", "one, two", "uno, dos, tres" }, data[2]);
         Assert.Equal(new[] { "Ok", "yes", "si" }, data[3]);
         Assert.Equal(new[] { "a", "b;c", "d" }, new CsvRow("a;\"b;c\";d", ';'));
+        // A quoted field that begins with the separator.
+        Assert.Equal(new[] { "a", ",b", "c" }, new CsvRow("a,\",b\",c"));
+        Assert.Equal(new[] { ";b", "c" }, new CsvRow("\";b\";c", ';'));
     }
 
     [Fact]

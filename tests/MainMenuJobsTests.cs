@@ -143,11 +143,19 @@ public class MainMenuJobsTests : GameTest
         Assert.True(Program.Click("Login button"));
         Assert.True(Singleton<FacebookManager>.Instance.LoggedIn);
 
+        // The menu loaded again with the player logged in shows the Like button.
+        SceneManager.LoadScene("Main menu");
+        EngineHost.Run(0.5f);
         Assert.True(Program.Click("Like button"));
         Assert.Equal(200, Gm.GamePersistentData.Money);
         Assert.False(Program.Click("Like button"));
 
+        // A rankings menu left before the leaderboards answer leaves no rows in the next one.
+        Assert.True(Program.Click("Rankings button"));
+        for (int frame = 0; frame < 60 && Object.FindObjectsOfType<RankingsMenuItem>().Length == 0; frame++) EngineHost.Run(1f / 30);
+        SceneManager.LoadScene("Main menu");
         Open("Rankings button");
+        Assert.Equal((6, 6), (Object.FindObjectsOfType<RankingsTableEntry>().Length, Object.FindObjectsOfType<FacebookRankingsTableEntry>().Length));
         AssertEveryRowHasAName();
         Transform rows = Find<Transform>("Rankings rows");
         RankingsTableEntry ana = rows.GetComponentsInChildren<RankingsTableEntry>().Single(e => e.userNameText.text == "ANA");

@@ -124,22 +124,28 @@ public class TutoCalleJobsTests : GameTest
     [Fact]
     public void StreetMatchIsWonByKicksOnceEveryMissionIsDone()
     {
-        Start("Calle", 3, () => PlayerPrefs.SetString("MissionManager", MissionsJson.Replace("{0}", "1").Replace("{1}", "7")));
-        Assert.Equal("6", Label("AttemptsLeft").text);
+        // A stored extra try is used at the start; a stored double money is used by its button.
+        Start("Calle", 3, () => {
+            PlayerPrefs.SetString("GamePersistentData", "{\"boosterStatus\":{\"doubleMoneyActive\":true,\"extraTry1Active\":true}}");
+            PlayerPrefs.SetString("MissionManager", MissionsJson.Replace("{0}", "1").Replace("{1}", "7"));
+        });
+        Assert.Equal("7", Label("AttemptsLeft").text);
+        Assert.False(Program.Click("ExtraTryButton"));
+        Assert.True(Program.Click("DoubleMoneyButton"));
         Assert.True(Program.Click("StartButton"));
         Program.Swipe(new Vector2(540f, 240f), Aim(new Vector3(2.6f, 1.85f, -0.3f)));
         EngineHost.Run(3.2f);
-        Assert.Equal("5", Label("AttemptsLeft").text);
+        Assert.Equal("6", Label("AttemptsLeft").text);
         Program.Swipe(new Vector2(540f, 240f), Aim(new Vector3(-2.6f, 1.85f, -0.3f)));
         EngineHost.Run(3.2f);
         Assert.True(GameManager.Instance.MissionManager.CompletedAllMissions);
-        Assert.Equal((50, 1), (Saved.ExperiencePoints, Saved.TotalMatches));
+        Assert.Equal((50, 100, 1), (Saved.ExperiencePoints, Saved.Money, Saved.TotalMatches));
 
         // Placements after the win take no attempt and win nothing more.
         Kick(60f, 1150f);
         EngineHost.Run(10f);
-        Assert.Equal(("5", "+50"), (Label("AttemptsLeft").text, Label("ExperienceGained").text));
-        Assert.Equal((50, 1), (Saved.ExperiencePoints, Saved.TotalMatches));
+        Assert.Equal(("6", "+50", "+100"), (Label("AttemptsLeft").text, Label("ExperienceGained").text, Label("MoneyGained").text));
+        Assert.Equal((50, 100, 1), (Saved.ExperiencePoints, Saved.Money, Saved.TotalMatches));
     }
 
     [Fact]
@@ -173,7 +179,12 @@ public class TutoCalleJobsTests : GameTest
     [Fact]
     public void StreetMatchLostOnTimeRetriesByTheMisionPref()
     {
-        Start("Calle", 0, () => PlayerPrefs.SetString("MissionManager", MissionsJson.Replace("{0}", "2").Replace("{1}", "30")));
+        // 15 seconds and a stored extra time, used at the start.
+        Start("Calle", 0, () => {
+            PlayerPrefs.SetString("GamePersistentData", "{\"boosterStatus\":{\"extraTime15Active\":true}}");
+            PlayerPrefs.SetString("MissionManager", MissionsJson.Replace("{0}", "2").Replace("{1}", "15"));
+        });
+        Assert.False(Program.Click("ExtraTimeButton"));
         Assert.True(Program.Click("StartButton"));
         EngineHost.Run(29.5f);
         Assert.Null(UnityEngine.Object.FindObjectOfType<LosingPanelController>());
