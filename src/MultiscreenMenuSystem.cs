@@ -7,7 +7,6 @@ using UnityEngine;
 public class MultiscreenMenuSystem : MonoBehaviour {
   public Canvas[] menuItemList;
   private int currentMenu;
-  private bool transitioning;
   public int CurrentMenu {
     get {
       return currentMenu;
@@ -30,11 +29,11 @@ public class MultiscreenMenuSystem : MonoBehaviour {
   }
 
   /// <summary>
-  /// Displays the selected menu. A call while a transition runs is ignored.
+  /// Displays the selected menu.
   /// </summary>
   /// <param name="menuNumber">Menu number (index in menuItemList).</param>
   public void ShowMenu(int menuNumber) {
-    if (menuNumber != currentMenu && !transitioning) {
+    if (menuNumber != currentMenu) {
       StartCoroutine(TransitionToMenu(menuNumber));
     }
   }
@@ -49,7 +48,6 @@ public class MultiscreenMenuSystem : MonoBehaviour {
   }
 
   private IEnumerator TransitionToMenu(int menuNumber) {
-    transitioning = true;
     yield return new WaitForSeconds(delayTime);
     Transform sourceCanvas = menuItemList[currentMenu].transform;
     Transform targetCanvas = menuItemList[menuNumber].transform;
@@ -70,7 +68,6 @@ public class MultiscreenMenuSystem : MonoBehaviour {
     if (targetItem != null) {
       targetItem.OnEnter();      
     }
-    transitioning = false;
   }
 
   private void MakeCanvasActive(int canvasNumber) {
