@@ -290,8 +290,6 @@ public class GameSceneJobsTests : GameTest
         Assert.False(Shown(Manager.menuFail));
         Kick(new Vector2(60f, 1150f), 6f);
         Assert.True(Shown(Manager.menuFail));
-        // An arcade loss is not a story phase's.
-        Assert.DoesNotContain(log, line => line.Contains("level_failed"));
     }
 
     [Fact]

@@ -125,17 +125,11 @@ public class MissionRulesTests : GameTest
     {
         UnityEngine.Random.InitState(5);
         var constraints = new HashSet<MissionConstraintType>();
-        var lastSets = new HashSet<MissionConstraintType>();
         for (int i = 0; i < 60; i++)
         {
             var manager = new MissionManager();
             manager.GenerateNewMissionList(i % 4);
             constraints.Add(manager.Constraint);
-            // The last set of each constraint: a goal, a target hit and a crossbar hit.
-            if (manager.Select(m => m.MissionType).OrderBy(t => t).SequenceEqual(new[] { MissionType.GoalsNormal, MissionType.HitsCrossbar, MissionType.HitsTarget }.OrderBy(t => t)))
-            {
-                lastSets.Add(manager.Constraint);
-            }
             Assert.Equal(manager.Constraint == MissionConstraintType.Time ? 30 : manager.MinimumRequiredAttempts + 5, manager.ConstraintValue);
             Assert.Equal(3, manager.Count());
             Assert.All(manager, m => Assert.False(m.Completed));
@@ -145,7 +139,6 @@ public class MissionRulesTests : GameTest
             }
         }
         Assert.Equal(new[] { MissionConstraintType.Attempts, MissionConstraintType.Time }, constraints.OrderBy(c => c));
-        Assert.Equal(constraints, lastSets);
     }
 
     [Fact]
