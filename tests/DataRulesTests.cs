@@ -1,4 +1,4 @@
-// Rules the data jobs rest on: the CSV reader and the translations, the social leaderboards and
+// Rules the game's data rest on: the CSV reader and the translations, the social leaderboards and
 // their packed scores, the saved game, stage and phase locking, and the random helpers.
 using System;
 using System.Collections.Generic;

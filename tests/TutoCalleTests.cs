@@ -1,5 +1,5 @@
-// Jobs 12 (the "Tuto" scene: missions and booster lessons by the "mision" pref) and 14 (the "Calle"
-// street match run by sceneManager), played through the example's scenes as a player would.
+// The "Tuto" scene (missions and booster lessons by the "mision" pref) and the "Calle"
+// street match run by sceneManager, played through the example's scenes as a player would.
 using System;
 using System.IO;
 using System.Linq;
@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class TutoCalleJobsTests : GameTest
+public class TutoCalleTests : GameTest
 {
     // A saved street-match list (as GameManager keeps it): two goal missions and a corner one.
     const string MissionsJson = "{\"missionList\":[" +

@@ -1,5 +1,6 @@
-// The main-menu jobs (PLAN.md "Jobs" 1, 2, 8, 9, 10, 11, 15, 16), played through the "Main menu"
-// scene as the example builds it, with clicks and waits on the stand-in's frame loop.
+// The main menu (menus, story and arcade starts, stage unlock, rankings, buying money, language,
+// saved data and the offerwall), played through the "Main menu" scene as the example builds it, with
+// clicks and waits on the stand-in's frame loop.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -12,9 +13,9 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class MainMenuJobsTests : GameTest
+public class MainMenuTests : GameTest
 {
-    public MainMenuJobsTests()
+    public MainMenuTests()
     {
         UnityEngine.Random.InitState(5);
         StartMenu();
@@ -54,7 +55,7 @@ public class MainMenuJobsTests : GameTest
     }
 
     [Fact]
-    public void Job1_MenuOpensLocalizedAndSwitchesMenus()
+    public void MenuOpensLocalizedAndSwitchesMenus()
     {
         Assert.Equal("Free Kick Challenge", TextOf("Portrait title"));
         Assert.Equal("Play", TextOf("Play label"));
@@ -70,7 +71,7 @@ public class MainMenuJobsTests : GameTest
     }
 
     [Fact]
-    public void Job1_TheShopButtonHidesTheLogoAndStripesAndShowsTheShop()
+    public void TheShopButtonHidesTheLogoAndStripesAndShowsTheShop()
     {
         Assert.True(Program.Click("Shop button"));
         Assert.DoesNotContain(Object.FindObjectsOfType<Component>(), c => c.name == "Logo" || c.name.StartsWith("Stripe"));
@@ -78,7 +79,7 @@ public class MainMenuJobsTests : GameTest
     }
 
     [Fact]
-    public void Job2_PhaseInfoThenGoLoadsGameSceneForThatPhase()
+    public void PhaseInfoThenGoLoadsGameSceneForThatPhase()
     {
         Open("Play button");
         Assert.True(Program.Click("Select stage button"));
@@ -97,7 +98,7 @@ public class MainMenuJobsTests : GameTest
     }
 
     [Fact]
-    public void Job8_ArcadeStartsWithChosenBallStageAndMode()
+    public void ArcadeStartsWithChosenBallStageAndMode()
     {
         Gm.GamePersistentData.Stars = 10;
         Open("Arcade button");
@@ -114,7 +115,7 @@ public class MainMenuJobsTests : GameTest
     }
 
     [Fact]
-    public void Job9_LockedStageIsUnlockedWithMoney()
+    public void LockedStageIsUnlockedWithMoney()
     {
         Gm.GamePersistentData.Money = 600;
         UnlockSchool();
@@ -136,7 +137,7 @@ public class MainMenuJobsTests : GameTest
     }
 
     [Fact]
-    public void Job10_LoginShowsFriendsInRankingsAndLikePays()
+    public void LoginShowsFriendsInRankingsAndLikePays()
     {
         Directory.CreateDirectory(dir);
         File.WriteAllText(Path.Combine(dir, "social-scores.json"), "{ \"2001\": { \"name\": \"Ana Diaz\", \"score\": 15728652 } }");
@@ -172,7 +173,7 @@ public class MainMenuJobsTests : GameTest
     }
 
     [Fact]
-    public void Job11_BuyMoneyIsAnsweredUnpaid()
+    public void BuyMoneyIsAnsweredUnpaid()
     {
         UnityPurchasing.TestPaymentsSucceed = false;
         Assert.True(Program.Click("Buy money button"));
@@ -196,7 +197,7 @@ public class MainMenuJobsTests : GameTest
     }
 
     [Fact]
-    public void Job15_TextsFollowTheForcedLanguage()
+    public void TextsFollowTheForcedLanguage()
     {
         Environment.SetEnvironmentVariable("GAME_LANGUAGE", "es");
         try
@@ -214,7 +215,7 @@ public class MainMenuJobsTests : GameTest
     }
 
     [Fact]
-    public void Job16_ProgressSurvivesRestartAndKeyDDeletesIt()
+    public void ProgressSurvivesRestartAndKeyDDeletesIt()
     {
         Gm.GamePersistentData.Money = 700;
         UnlockSchool();
@@ -247,7 +248,7 @@ public class MainMenuJobsTests : GameTest
     }
 
     [Fact]
-    public void Job17_OfferwallOutlineAndOrientationGroups()
+    public void OfferwallOutlineAndOrientationGroups()
     {
         Assert.True(Program.Click("Offerwall button"));
         Assert.Contains(log, line => line.Contains("offerwall opened"));

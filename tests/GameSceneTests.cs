@@ -1,6 +1,6 @@
-// The GameScene jobs (PLAN.md "Jobs" 3, 4, 5, 6, 7, 13 and the arcade play of 8), played in the
-// "GameScene" scene as the example builds it, started as the menu starts a phase or an arcade game,
-// with swipes, clicks and waits on the stand-in's frame loop.
+// The GameScene games (kicks, win, lose, boosters, pause, in-game tutorials, arcade play), played in
+// the "GameScene" scene as the example builds it, started as the menu starts a phase or an arcade
+// game, with swipes, clicks and waits on the stand-in's frame loop.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +11,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class GameSceneJobsTests : GameTest
+public class GameSceneTests : GameTest
 {
     static readonly Vector2 Straight = new Vector2(540f, 1150f);
     static PlaySceneManager Manager => Object.FindObjectOfType<PlaySceneManager>();
@@ -67,7 +67,7 @@ public class GameSceneJobsTests : GameTest
     }
 
     [Fact]
-    public void Job3_SwipeScoresAGoalAndACrossbarHitWithMissionProgress()
+    public void SwipeScoresAGoalAndACrossbarHitWithMissionProgress()
     {
         PlayPhase("Stage.Park", 1);
         Kick(Straight);
@@ -83,7 +83,7 @@ public class GameSceneJobsTests : GameTest
     }
 
     [Fact]
-    public void Job3_TargetHitScoresAndTheBarrierStopsAStraightShot()
+    public void TargetHitScoresAndTheBarrierStopsAStraightShot()
     {
         PlayPhase("Stage.Park", 4);
         Kick(Aim(GameObject.FindGameObjectWithTag("Diana").transform.position));
@@ -98,7 +98,7 @@ public class GameSceneJobsTests : GameTest
     }
 
     [Fact]
-    public void Job4_WinGivesStarsAndMoneyUnlocksTheNextPhaseAndContinues()
+    public void WinGivesStarsAndMoneyUnlocksTheNextPhaseAndContinues()
     {
         PlayPhase("Stage.Park", 1);
         Kick(Straight);
@@ -121,7 +121,7 @@ public class GameSceneJobsTests : GameTest
     }
 
     [Fact]
-    public void Job4_EnoughStarsShowTheStageUnlockedSlideThenTheNextStage()
+    public void EnoughStarsShowTheStageUnlockedSlideThenTheNextStage()
     {
         PlayPhase("Stage.Park", 1, stars: 9);
         Kick(Straight);
@@ -135,7 +135,7 @@ public class GameSceneJobsTests : GameTest
     }
 
     [Fact]
-    public void Job5_LosingOffersResumeByMoneyAndByVideo()
+    public void LosingOffersResumeByMoneyAndByVideo()
     {
         PlayPhase("Stage.Park", 5, money: 150);
         EngineHost.Run(48f);
@@ -156,7 +156,7 @@ public class GameSceneJobsTests : GameTest
     }
 
     [Fact]
-    public void Job5_ExitAsksForConfirmationAndEveryThirdLossShowsAnInterstitial()
+    public void ExitAsksForConfirmationAndEveryThirdLossShowsAnInterstitial()
     {
         PlayPhase("Stage.Park", 5);
         for (int loss = 1; loss <= 3; loss++)
@@ -180,7 +180,7 @@ public class GameSceneJobsTests : GameTest
     }
 
     [Fact]
-    public void Job6_ABoosterPickedUpIsNotifiedAndOffered()
+    public void ABoosterPickedUpIsNotifiedAndOffered()
     {
         PlayPhase("Stage.Park", 6);
         for (int kick = 0; kick < 20 && GameObject.FindGameObjectWithTag("Booster") == null; kick++)
@@ -195,7 +195,7 @@ public class GameSceneJobsTests : GameTest
     }
 
     [Fact]
-    public void Job17_AnAchievementHitIsNotified()
+    public void AnAchievementHitIsNotified()
     {
         PlayPhase("Stage.Park", 6);
         Kick(Aim(Object.FindObjectOfType<Archivements>().transform.position), 1f);
@@ -204,7 +204,7 @@ public class GameSceneJobsTests : GameTest
     }
 
     [Fact]
-    public void Job6_EachBoosterIsBoughtInTheShopAndUsed()
+    public void EachBoosterIsBoughtInTheShopAndUsed()
     {
         PlayPhase("Stage.Park", 5, money: 800);
         foreach (BoosterTypes type in Enum.GetValues(typeof(BoosterTypes)))
@@ -236,7 +236,7 @@ public class GameSceneJobsTests : GameTest
     }
 
     [Fact]
-    public void Job7_PauseShowsMissionProgressThenContinueRestartAndExit()
+    public void PauseShowsMissionProgressThenContinueRestartAndExit()
     {
         PlayPhase("Stage.Park", 5);
         Assert.True(Program.Click("Pause button"));
@@ -267,7 +267,7 @@ public class GameSceneJobsTests : GameTest
     }
 
     [Fact]
-    public void Job8_ArcadeMissionsCompleteWithNotificationsAndPayMoney()
+    public void ArcadeMissionsCompleteWithNotificationsAndPayMoney()
     {
         // Seed 27: score 2 goals, 2 top-corner goals and 2 top-corner goals in a row.
         PlayArcade(ArcadeMode.Normal, 27);
@@ -281,7 +281,7 @@ public class GameSceneJobsTests : GameTest
     }
 
     [Fact]
-    public void Job8_OneFailGoesOnWhileGoalsAreScoredAndEndsOnTheFirstMiss()
+    public void OneFailGoesOnWhileGoalsAreScoredAndEndsOnTheFirstMiss()
     {
         PlayArcade(ArcadeMode.OneFail, 3);
         Kick(Straight);
@@ -293,7 +293,7 @@ public class GameSceneJobsTests : GameTest
     }
 
     [Fact]
-    public void Job13_TheInGameTutorialIsShownOnce()
+    public void TheInGameTutorialIsShownOnce()
     {
         PlayPhase("Stage.Park", 1);
         Assert.Equal("Swipe up to shoot", TextOf("Tutorial basics text"));
