@@ -135,15 +135,15 @@ public class PlaySceneManager : MonoBehaviour
 
         // -Set and recibe events-
 
-        (this.phaseInformationPanel as PhaseInformationPanelController).OnBackButtonPressed += ExitToMainMenu;
-        (this.phaseInformationPanel as PhaseInformationPanelController).OnGoButtonPressed += HideInformationPanel;
+        phaseInformationPanel.OnBackButtonPressed += ExitToMainMenu;
+        phaseInformationPanel.OnGoButtonPressed += HideInformationPanel;
 
-        (this.arcadeInformationPanel as ArcadeInformationPanelController).OnBackButtonPressed += ExitToMainMenu;
-        (this.arcadeInformationPanel as ArcadeInformationPanelController).OnGoButtonPressed += HideInformationPanel;
+        arcadeInformationPanel.OnBackButtonPressed += ExitToMainMenu;
+        arcadeInformationPanel.OnGoButtonPressed += HideInformationPanel;
 
-        (this.pausemenu as PausePanelController).OnExitPressed += ExitToMainMenu;
-        (this.pausemenu as PausePanelController).OnResetPressed += RepeatLevel;
-        (this.pausemenu as PausePanelController).OnContinuePressed += StartButon;
+        pausemenu.OnExitPressed += ExitToMainMenu;
+        pausemenu.OnResetPressed += RepeatLevel;
+        pausemenu.OnContinuePressed += StartButon;
 
         directBoosterBuyPanel.OnClose += OnDirectBoosterBuyPanelClosed;
 
@@ -161,7 +161,7 @@ public class PlaySceneManager : MonoBehaviour
 
         AdsManager.OnVideoWached += OnVideoWatched;
 
-        (this.boostermenu as BoosterPanel).OnBoosterClick += OnBoosterClick;
+        boostermenu.OnBoosterClick += OnBoosterClick;
         Booster.OnBoosterTaken += OnBoosterTaken;
 
         GameObject go = GameObject.FindGameObjectWithTag("Shoot gesture listener");
@@ -210,7 +210,7 @@ public class PlaySceneManager : MonoBehaviour
         PostDetector.OnPostDetected -= OnPostDetected;
         AdsManager.OnVideoWached -= OnVideoWatched;
 
-        (this.boostermenu as BoosterPanel).OnBoosterClick -= OnBoosterClick;
+        boostermenu.OnBoosterClick -= OnBoosterClick;
         Booster.OnBoosterTaken -= OnBoosterTaken;
 
         FacebookManager facebookManager = FacebookManager.Instance;
