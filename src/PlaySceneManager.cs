@@ -475,8 +475,8 @@ public class PlaySceneManager : MonoBehaviour
         }
 
         Single ballPositionX = UnityEngine.Random.Range(-15.0f, 15.0f);
-        Single ballPositionY = UnityEngine.Random.Range(11.25f, 20.0f);
-        Vector3 ballPosition = new Vector3(ballPositionX, 0.125f, ballPositionY);
+        Single ballPositionZ = UnityEngine.Random.Range(11.25f, 20.0f);
+        Vector3 ballPosition = new Vector3(ballPositionX, 0.125f, ballPositionZ);
 
         Instantiate(ballGameObject, ballPosition, Quaternion.identity);
 
@@ -484,10 +484,10 @@ public class PlaySceneManager : MonoBehaviour
         this.ballInstance.OnRespawnTimeEnded += OnBallRespawn;
 
         Vector3 ballInstancePosition = ballInstance.transform.position;
-        Single distanceFromPlayerToBall = Mathf.Atan2(ballInstancePosition.z, ballInstancePosition.x);
+        Single ballAngle = Mathf.Atan2(ballInstancePosition.z, ballInstancePosition.x);
 
-        Single gameCameraPositionX = ballInstancePosition.x + 2.75f * Mathf.Cos(distanceFromPlayerToBall);
-        Single gameCameraPositionZ = ballInstancePosition.z + 2.75f * Mathf.Sin(distanceFromPlayerToBall);
+        Single gameCameraPositionX = ballInstancePosition.x + 2.75f * Mathf.Cos(ballAngle);
+        Single gameCameraPositionZ = ballInstancePosition.z + 2.75f * Mathf.Sin(ballAngle);
 
         gameCamera.transform.position = new Vector3(gameCameraPositionX, 1.5f, gameCameraPositionZ);
         gameCamera.transform.LookAt(Vector3.zero, Vector3.up);
@@ -512,12 +512,12 @@ public class PlaySceneManager : MonoBehaviour
         if (gm.GameMode == GameMode.Story)
         {
             String tutorialKey = Singleton<GameManager>.Instance.CurrentPhase.TutorialKey;
-            GameObject tutorialInstance = Singleton<GameManager>.Instance.GetTutorial(tutorialKey);
+            GameObject tutorialPrefab = Singleton<GameManager>.Instance.GetTutorial(tutorialKey);
 
-            if ((tutorialInstance != null) && (menuCanvas != null) && !PlayerPrefs.HasKey(tutorialKey))
+            if ((tutorialPrefab != null) && (menuCanvas != null) && !PlayerPrefs.HasKey(tutorialKey))
             {
-                GameObject tutorialParent = Instantiate(tutorialInstance);
-                tutorialParent.transform.SetParent(menuCanvas, false);
+                GameObject tutorial = Instantiate(tutorialPrefab);
+                tutorial.transform.SetParent(menuCanvas, false);
 
                 PlayerPrefs.SetInt(tutorialKey, 1);
             }
@@ -1242,9 +1242,9 @@ public class PlaySceneManager : MonoBehaviour
             ballInstance.IniciarRespawn();
 
             // Parche de colision de poste
-            AudioClip ballCollisionSoundPath = ballInstance.ballCollisionSound;
+            AudioClip ballCollisionSound = ballInstance.ballCollisionSound;
 
-            Singleton<AudioManager>.Instance.PlaySoundEffect(ballCollisionSoundPath, ballInstance.gameObject);
+            Singleton<AudioManager>.Instance.PlaySoundEffect(ballCollisionSound, ballInstance.gameObject);
 
 
             switch (gm.GameMode)
