@@ -120,7 +120,7 @@ public static class MissionGenerator
         highBase = 200 + (clampedLevel * 40);
 
         mission.TargetValue = UnityEngine.Random.Range(lowBase, highBase).FitToMultiple(20);
-        mission.MoneyYield = (int)(mission.TargetValue / 5);
+        mission.MoneyYield = mission.TargetValue / 5;
         mission.MoneyYield = mission.MoneyYield.FitToMultiple(5);
       }
       break;
@@ -131,7 +131,7 @@ public static class MissionGenerator
         highBase = 250 + (clampedLevel * 50);
 
         mission.TargetValue = UnityEngine.Random.Range(lowBase, highBase).FitToMultiple(25);
-        mission.MoneyYield = (int)(mission.TargetValue / 8);
+        mission.MoneyYield = mission.TargetValue / 8;
         mission.MoneyYield = mission.MoneyYield.FitToMultiple(5);
       }
       break;

@@ -130,7 +130,7 @@ public class MissionManager : IEnumerable<Mission>
           case MissionType.Points:
           case MissionType.PointsGoal:
           case MissionType.PointsTarget:
-            currentValue = 1 + ((int)mission.TargetValue / 50);
+            currentValue = 1 + (mission.TargetValue / 50);
             break;
         }
         minRequiredAttempts = Mathf.Max(currentValue, minRequiredAttempts);
