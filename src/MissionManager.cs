@@ -115,7 +115,7 @@ public class MissionManager : IEnumerable<Mission>
       var minRequiredAttempts = 0;
       foreach (var mission in this.missionList)
       {
-        var currentValue = 0;
+        var requiredAttempts = 0;
         switch (mission.MissionType)
         {
           case MissionType.Destroy:
@@ -124,16 +124,16 @@ public class MissionManager : IEnumerable<Mission>
           case MissionType.HitsCrossbar:
           case MissionType.HitsTarget:
           case MissionType.Pockets:
-            currentValue = mission.TargetValue;
+            requiredAttempts = mission.TargetValue;
             break;
 
           case MissionType.Points:
           case MissionType.PointsGoal:
           case MissionType.PointsTarget:
-            currentValue = 1 + (mission.TargetValue / 50);
+            requiredAttempts = 1 + (mission.TargetValue / 50);
             break;
         }
-        minRequiredAttempts = Mathf.Max(currentValue, minRequiredAttempts);
+        minRequiredAttempts = Mathf.Max(requiredAttempts, minRequiredAttempts);
       }
 
       return minRequiredAttempts;
@@ -147,7 +147,7 @@ public class MissionManager : IEnumerable<Mission>
 
   public void RegisterMissionEvent(GameplayEvents missionEvent, int eventValue)
   {
-    var tempMissionList = new List<Mission>();
+    var completedMissionList = new List<Mission>();
 
     foreach (var mission in missionList)
     {
@@ -201,14 +201,14 @@ public class MissionManager : IEnumerable<Mission>
 
         if (mission.Completed)
         {
-          tempMissionList.Add(mission);
+          completedMissionList.Add(mission);
         }
       }
     }
 
-    if (tempMissionList.Count > 0)
+    if (completedMissionList.Count > 0)
     {
-      this.OnMissionHasBeenCompleted(tempMissionList);
+      this.OnMissionHasBeenCompleted(completedMissionList);
     }
   }
 
