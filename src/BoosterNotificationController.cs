@@ -42,8 +42,8 @@ public class BoosterNotificationController : MonoBehaviour {
 
 	public void SetAppearance(BoosterTypes boosterType) {
 		panelImage.sprite = GetSpriteForBooster(boosterType);
-		var optText = "Booster." + boosterType + ".ShortDescription";
+		var descriptionKey = "Booster." + boosterType + ".ShortDescription";
 		panelCaptionText.text = Localization.GetString("Booster.Caption");
-		panelDescriptionText.text = Localization.GetString(optText);
+		panelDescriptionText.text = Localization.GetString(descriptionKey);
 	}
 }
