@@ -79,7 +79,7 @@ public class StageSelectionMenuItem : MonoBehaviour, MultiscreenMenuItem {
         phaseButtonHolder.DestroyChildren();
 
         foreach (Phase phase in stage.PhaseList) {
-            var phaseButtonObject = Instantiate(phaseButtonPrefab) as PhaseButtonController;
+            var phaseButtonObject = Instantiate(phaseButtonPrefab);
             phaseButtonObject.transform.SetParent(phaseButtonHolder, false);
             phaseButtonObject.SetIndex(phase.Index);
             phaseButtonObject.SetStars(phase.AchievedStars);
@@ -229,9 +229,9 @@ public class StageSelectionMenuItem : MonoBehaviour, MultiscreenMenuItem {
     }
 
     private void OnGoButtonPressed() {
-        GameObject obj = GameObject.FindGameObjectWithTag("GameController");
-        if (obj != null) {
-            obj.GetComponent<MainMenuSceneManager>().LoadPhase();
+        GameObject gameController = GameObject.FindGameObjectWithTag("GameController");
+        if (gameController != null) {
+            gameController.GetComponent<MainMenuSceneManager>().LoadPhase();
         }
     }
 
