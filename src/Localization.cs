@@ -130,9 +130,9 @@ public static class Localization
         return key;
     }
 
-    private static void Parse(string p)
+    private static void Parse(string csvText)
     {
-        CsvData data = new CsvData(p);
+        CsvData data = new CsvData(csvText);
 
         // Every header cell, including the key column's heading, becomes a language entry. Two
         // equal headings make Add throw.
