@@ -11,8 +11,8 @@ public class StageSelector : MonoBehaviour
     {
         if (this.unlockAll)
         {
-            var e = GameMath.ExperienceRequiredForLevel(GameStages.PrimeraDivision);
-            Singleton<GameManager>.Instance.GamePersistentData.ExperiencePoints = e;
+            var experiencePoints = GameMath.ExperienceRequiredForLevel(GameStages.PrimeraDivision);
+            Singleton<GameManager>.Instance.GamePersistentData.ExperiencePoints = experiencePoints;
 
             Singleton<GameManager>.Instance.
                                    GameProgress.UnlockAll();
