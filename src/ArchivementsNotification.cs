@@ -36,9 +36,9 @@ public class ArchivementsNotification : MonoBehaviour {
 
     public void SetAppearance(ArchivementsTypes archivementsType) {
         panelImage.sprite = GetSpriteForArchivememt(archivementsType);
-        var optText = "Achievement." + archivementsType.ToString();
+        var descriptionKey = "Achievement." + archivementsType.ToString();
         panelCaptionText.text = Localization.GetString("Achievement.Caption");
-        panelDescriptionText.text = Localization.GetString(optText);
+        panelDescriptionText.text = Localization.GetString(descriptionKey);
     }
 
     private Sprite GetSpriteForArchivememt(ArchivementsTypes archivementsType) {
