@@ -18,7 +18,7 @@ public class Achievement
 	[SerializeField]
 	private int achievementTargetValue;
 	
-	public AchievementTypes MissionType
+	public AchievementTypes AchievementType
 	{
 		get
 		{
