@@ -132,9 +132,9 @@ public class ShootGestureListener : MonoBehaviour {
 
 		// Pixels divided by dots per inch gives inches. With minDistance 0.2, a swipe shorter than
 		// a fifth of an inch produces no shot.
-		Vector2 dddPos = (endPosition - startPosition) / Screen.dpi;
+		Vector2 swipeInches = (endPosition - startPosition) / Screen.dpi;
 
-		if(dddPos.magnitude < minDistance)
+		if(swipeInches.magnitude < minDistance)
         {
 			return;
         }
