@@ -33,7 +33,7 @@ public class Barrier : MonoBehaviour
         colliderList = GetComponents<Collider>();
     }
 
-    private void OnShootGestureDetected(ShootInfo obj)
+    private void OnShootGestureDetected(ShootInfo shootInfo)
     {
         // The mode set here stays until the next shot, so it covers the whole flight of this ball.
         if (playSceneManager.SuperForceEnabled)

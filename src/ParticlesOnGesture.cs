@@ -13,7 +13,7 @@ public class ParticlesOnGesture : MonoBehaviour {
         shootGestureListener.OnShotGesture += OnShotGesture;
     }
 
-    private void OnShotGesture(ShootInfo obj)
+    private void OnShotGesture(ShootInfo shootInfo)
     {
         particleSystemComponent.Play();
     }
