@@ -91,9 +91,9 @@ public static class Prefabs {
         pocket.clothSound = Build.Clip("Cloth");
 
         Box("Out of bounds", stage, new Vector3(0f, 14.5f, 15f), new Vector3(70f, 31f, 50f), true).gameObject.AddComponent<OutOfBoundsDetector>();
-        BoxCollider tree = Box("Achievement", stage, new Vector3(6f, 2.5f, -1f), new Vector3(2f, 2f, 2f), false);
-        Build.Set(tree.gameObject.AddComponent<Archivements>(), "type", archivement);
-        tree.gameObject.AddComponent<Manzana>().sonidoManzana = Build.Clip("Apple");
+        BoxCollider achievementBox = Box("Achievement", stage, new Vector3(6f, 2.5f, -1f), new Vector3(2f, 2f, 2f), false);
+        Build.Set(achievementBox.gameObject.AddComponent<Archivements>(), "type", archivement);
+        achievementBox.gameObject.AddComponent<Manzana>().sonidoManzana = Build.Clip("Apple");
 
         if (key == "Stage.School") {
             Build.Obj<HumanGoalkeeperActivator>("Human goalkeeper activator", stage.transform);
