@@ -111,7 +111,7 @@ public class FingerHelperController : MonoBehaviour {
         Vector2 targetPos = end;
         float normalizedTime = 0.0f;
         float animTimeInversed = 1.0f / fingerMovementDuration;
-        while (running && normalizedTime < 1.0f && running) {
+        while (normalizedTime < 1.0f && running) {
             rectTransform.SetPosX(Mathf.Lerp(currentPos.x, targetPos.x, normalizedTime));
             rectTransform.SetPosY(Mathf.Lerp(currentPos.y, targetPos.y, normalizedTime));
             normalizedTime += Time.deltaTime * animTimeInversed;
@@ -195,7 +195,7 @@ public class FingerHelperController : MonoBehaviour {
 	IEnumerator AnimateClick() {
 		float normalizedTime = 0.0f;
 		float animTimeInversed = 1.0f / clickAnimationDuration;
-        while (running && normalizedTime < 1.0f && running) {
+        while (normalizedTime < 1.0f && running) {
 			clickImage.color = new Color(1, 1, 1, 1.0f - normalizedTime);
             clickImage.transform.localScale = Vector3.one * (normalizedTime * 5.0f);
 			normalizedTime += Time.deltaTime * animTimeInversed;
@@ -216,7 +216,7 @@ public class FingerHelperController : MonoBehaviour {
         }
         float normalizedTime = 0.0f;
         float animTimeInversed = 1.0f / fingerMovementDuration;
-        while (running && normalizedTime < 1.0f && running) {
+        while (normalizedTime < 1.0f && running) {
             rectTransform.SetPosX(Mathf.Lerp(currentPos.x, targetPos.x, normalizedTime) + fingerCurve.Evaluate(normalizedTime) * curveAmplitude);
             rectTransform.SetPosY(Mathf.Lerp(currentPos.y, targetPos.y, normalizedTime));
             normalizedTime += Time.deltaTime * animTimeInversed;

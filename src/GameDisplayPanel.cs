@@ -42,7 +42,7 @@ public class GameDisplayPanel : MonoBehaviour {
         GameManager gm = Singleton<GameManager>.Instance;
 
         if(gm != null)
-            Singleton<GameManager>.Instance.OnCurrentPointsChanged -= OnCurrentPointsChanged;
+            gm.OnCurrentPointsChanged -= OnCurrentPointsChanged;
 
     }
 

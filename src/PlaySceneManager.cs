@@ -931,7 +931,7 @@ public class PlaySceneManager : MonoBehaviour
 
         timer.PauseTimer();
         Singleton<AudioManager>.Instance.PlaySoundEffect(ohhNino);
-        shootGestureListener.enabled = false; ;
+        shootGestureListener.enabled = false;
 
 
         Singleton<GameManager>.Instance.GamePersistentData.TotalMatches++;
