@@ -196,14 +196,14 @@ public class sceneManager : MonoBehaviour
 			this.timer.gameObject.SetActive(true);
 			// A time limit of 30 with the Extra Time booster stored gives 45 seconds. The stored
 			// booster is used up here, and the button that Awake lit for it goes out.
-			int num = this.mision.ConstraintValue;
+			int segundos = this.mision.ConstraintValue;
 			if (Singleton<GameManager>.Instance.GamePersistentData.BoosterStatus.ExtraTime15Active)
 			{
 				Singleton<GameManager>.Instance.GamePersistentData.BoosterStatus.ExtraTime15Active = false;
 				this.boostermenu.timeButton.gameObject.SetActive(false);
-				num += 15;
+				segundos += 15;
 			}
-			this.timer.StartTimer(num);
+			this.timer.StartTimer(segundos);
 			// The timer starts paused, so the countdown only runs after StartButon.
 			this.timer.PauseTimer();
 			this.timer.OnTimerEnded += new Action(this.MissionFailed);
@@ -213,14 +213,14 @@ public class sceneManager : MonoBehaviour
 			this.counter.gameObject.SetActive(true);
 			// The Extra Try booster adds one attempt and is used up here, and its button goes out.
 			// The mission fails when the counter goes negative.
-			int num2 = this.mision.ConstraintValue;
+			int intentos = this.mision.ConstraintValue;
 			if (Singleton<GameManager>.Instance.GamePersistentData.BoosterStatus.ExtraTry1Active)
 			{
 				Singleton<GameManager>.Instance.GamePersistentData.BoosterStatus.ExtraTry1Active = false;
 				this.boostermenu.tryButton.gameObject.SetActive(false);
-				num2++;
+				intentos++;
 			}
-			this.counter.CounterValue = num2;
+			this.counter.CounterValue = intentos;
 			this.counter.OnNegative += new Action(this.MissionFailed);
 		}
 		if (this.mision.Requirements.Targets)
@@ -317,17 +317,17 @@ public class sceneManager : MonoBehaviour
 		// The experience awarded is the sum of all missions' MoneyYield times
 		// experienceMultiplier. For example, yields of 10, 20 and 30 give 60. The money awarded is
 		// the same sum times moneyMultiplier.
-		int num = 0;
+		int recompensa = 0;
 		foreach (Mission mission in Singleton<GameManager>.Instance.MissionManager)
 		{
-			num += mission.MoneyYield;
+			recompensa += mission.MoneyYield;
 		}
 		Singleton<AudioManager>.Instance.PlaySoundEffect(this.ganar);
 		this.shootScript.enabled = false;
-		Singleton<GameManager>.Instance.GamePersistentData.ExperiencePoints += num * this.experienceMultiplier;
-		this.menuWin.SetExperienceToGain(num * this.experienceMultiplier);
-		Singleton<GameManager>.Instance.GamePersistentData.Money += num * this.moneyMultiplier;
-		this.menuWin.SetMoneyToGain(num * this.moneyMultiplier);
+		Singleton<GameManager>.Instance.GamePersistentData.ExperiencePoints += recompensa * this.experienceMultiplier;
+		this.menuWin.SetExperienceToGain(recompensa * this.experienceMultiplier);
+		Singleton<GameManager>.Instance.GamePersistentData.Money += recompensa * this.moneyMultiplier;
+		this.menuWin.SetMoneyToGain(recompensa * this.moneyMultiplier);
 		int matchRecord = Singleton<GameManager>.Instance.GamePersistentData.MatchRecord;
 		Singleton<GameManager>.Instance.GamePersistentData.MatchRecord = Mathf.Max(matchRecord, Singleton<GameManager>.Instance.CurrentPoints);
 		Singleton<GameManager>.Instance.GamePersistentData.TotalMatches++;
