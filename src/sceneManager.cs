@@ -443,14 +443,14 @@ public class sceneManager : MonoBehaviour
 	/// </summary>
 	public void NextLevel()
 	{
-		int @int = PlayerPrefs.GetInt("mision");
+		int misionGuardada = PlayerPrefs.GetInt("mision");
 		Scene activeScene = SceneManager.GetActiveScene();
-		if (@int <= 2)
+		if (misionGuardada <= 2)
 		{
 			SceneManager.LoadSceneAsync("Tuto");
 			return;
 		}
-		if (Singleton<GameManager>.Instance.GamePersistentData.ExperiencePoints > 500 && @int < 4)
+		if (Singleton<GameManager>.Instance.GamePersistentData.ExperiencePoints > 500 && misionGuardada < 4)
 		{
 			SceneManager.LoadScene("Tuto");
 			return;
@@ -464,9 +464,9 @@ public class sceneManager : MonoBehaviour
 	public void RepeatLevel()
 	{
 		this.mision.ResetProgress();
-		int @int = PlayerPrefs.GetInt("mision");
+		int misionGuardada = PlayerPrefs.GetInt("mision");
 		Scene activeScene = SceneManager.GetActiveScene();
-		if (@int <= 2)
+		if (misionGuardada <= 2)
 		{
 			SceneManager.LoadSceneAsync("Tuto");
 			return;
