@@ -348,10 +348,10 @@ public class sceneManager : MonoBehaviour
 	{
 		this.menuFail.Show();
 		this.gameLose = true;
-		GameObject gameObject = GameObject.FindGameObjectWithTag("bola");
-		if (gameObject != null)
+		GameObject bola = GameObject.FindGameObjectWithTag("bola");
+		if (bola != null)
 		{
-			gameObject.GetComponent<Pelota>().SetLock(true);
+			bola.GetComponent<Pelota>().SetLock(true);
 		}
 		this.timer.PauseTimer();
 		Singleton<AudioManager>.Instance.PlaySoundEffect(this.perder);
@@ -532,14 +532,12 @@ public class sceneManager : MonoBehaviour
 			break;
 		}
 		this.boostermenu.ActivateButton(boosterType);
-		GameObject gameObject = GameObject.FindGameObjectWithTag("bola");
-		if (gameObject != null)
+		GameObject bola = GameObject.FindGameObjectWithTag("bola");
+		if (bola != null)
 		{
-			GameObject gameObject2 = gameObject;
-			Vector3 position = gameObject2.transform.position;
+			Vector3 position = bola.transform.position;
 			Vector3 localPosition = new Vector3(0f, -1.1f, 0f);
-			Vector3 position2 = position + localPosition;
-			this.textPopupCanvas.ShowBoosterPoints(position2, 50);
+			this.textPopupCanvas.ShowBoosterPoints(position + localPosition, 50);
 			Singleton<GameManager>.Instance.CurrentPoints += 50;
 		}
 	}
