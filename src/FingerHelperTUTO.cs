@@ -206,7 +206,7 @@ public class FingerHelperTUTO : MonoBehaviour {
 		float normalizedTime = 0f;
 		float animTimeInversed = 1f / clickAnimationDuration;
 		
-		while (running && normalizedTime < 1f && running) {
+		while (normalizedTime < 1f && running) {
 			clickImage.color = new Color(1f, 1f, 1f, 1f - normalizedTime);
 			clickImage.transform.localScale = Vector3.one * (normalizedTime * 5f);
 			
@@ -234,7 +234,7 @@ public class FingerHelperTUTO : MonoBehaviour {
 		float normalizedTime = 0f;
 		float animTimeInversed = 1f / fingerMovementDuration;
 		
-		while (running && normalizedTime < 1f && running) {
+		while (normalizedTime < 1f && running) {
 			rectTransform.SetPosX(Mathf.Lerp(currentPos.x, targetPos.x, normalizedTime) + fingerCurve.Evaluate(normalizedTime) * curveAmplitude);
 			rectTransform.SetPosY(Mathf.Lerp(currentPos.y, targetPos.y, normalizedTime));
 			
@@ -254,7 +254,7 @@ public class FingerHelperTUTO : MonoBehaviour {
 		float normalizedTime = 0f;
 		float animTimeInversed = 1f / fingerMovementDuration;
 		
-		while (running && normalizedTime < 1f && running) {
+		while (normalizedTime < 1f && running) {
 			rectTransform.SetPosX(Mathf.Lerp(currentPos.x, targetPos.x, normalizedTime));
 			rectTransform.SetPosY(Mathf.Lerp(currentPos.y, targetPos.y, normalizedTime));
 			
