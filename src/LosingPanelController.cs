@@ -170,10 +170,10 @@ public class LosingPanelController : MonoBehaviour {
         int count = Mathf.Min(facebookItemList.Length, leaderBoards.Count);
         for (int i = 0; i < count; i++) {
             var panelItem = facebookItemList[i];
-            var lBordsItem = leaderBoards[i];
-            panelItem.SetProfilePicture(lBordsItem.User.ProfilePicture);
+            var entry = leaderBoards[i];
+            panelItem.SetProfilePicture(entry.User.ProfilePicture);
             // The score is cast to int before display.
-            panelItem.SetPoints((int)lBordsItem.Score.ScoreValue);
+            panelItem.SetPoints((int)entry.Score.ScoreValue);
         }
     }
 
