@@ -95,15 +95,15 @@ public class RankingsMenuItem : MonoBehaviour, MultiscreenMenuItem {
         facebookRankingsTableEntryList = new List<RankingsTableEntry>();
         FacebookLeaderboards fbLeaderboards = FacebookManager.Instance.Leaderboards;
 
-        RankingsTableEntry filterEntry = Instantiate(facebookRankingsEntry) as RankingsTableEntry;
-        filterEntry.SetField(RankingsTableFields.UserName, Localization.GetString("RankingTitle.Name"));
-        filterEntry.transform.SetParent(facebookRankingsHolder);
-        filterEntry.transform.SetPositionZ(0.0f, TransformSpace.Local);
-        filterEntry.transform.localScale = Vector3.one;
+        RankingsTableEntry headerEntry = Instantiate(facebookRankingsEntry);
+        headerEntry.SetField(RankingsTableFields.UserName, Localization.GetString("RankingTitle.Name"));
+        headerEntry.transform.SetParent(facebookRankingsHolder);
+        headerEntry.transform.SetPositionZ(0.0f, TransformSpace.Local);
+        headerEntry.transform.localScale = Vector3.one;
 
         int position = 1;
         foreach (FacebookLeaderboardsEntry entry in fbLeaderboards) {
-            var rankingEntry = Instantiate(facebookRankingsEntry) as RankingsTableEntry;
+            var rankingEntry = Instantiate(facebookRankingsEntry);
             facebookRankingsTableEntryList.Add(rankingEntry);
             rankingEntry.UserId = entry.User.Id;
             rankingEntry.SetField(RankingsTableFields.Position, position.ToString());
