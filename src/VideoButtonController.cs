@@ -5,10 +5,10 @@ public class VideoButtonController : MonoBehaviour
 {
     private void Awake()
     {
-        DateTime utcNow = DateTime.Now;
+        DateTime now = DateTime.Now;
         DateTime lastVideo = 
             GameManager.Instance.LastVideoView;
-        TimeSpan timeBetween = (utcNow - lastVideo);
+        TimeSpan timeBetween = (now - lastVideo);
 
         float timeRemaining = 20f - (float)timeBetween.TotalMinutes;
 
