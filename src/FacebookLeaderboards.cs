@@ -64,7 +64,7 @@ public class FacebookLeaderboards : IEnumerable, IEnumerable<FacebookLeaderboard
         {
             // This is reference equality, so a separately built user with the same Id does not
             // match here.
-            if ((object)element.User == (object)user)
+            if (element.User == user)
             {
                 return(true);
             }
@@ -81,7 +81,7 @@ public class FacebookLeaderboards : IEnumerable, IEnumerable<FacebookLeaderboard
         {
             FacebookLeaderboardsEntry entry = data[i];
 
-            if ((object)entry.User == (object)user)
+            if (entry.User == user)
             {
                 data.RemoveAt(i);
             }
